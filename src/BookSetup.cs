@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class BookSetup {
+
+	public BookThumb.BookEnum BookName;
+	public Texture[] Pages;
+}

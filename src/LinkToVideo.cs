@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class LinkToVideo : MonoBehaviour {
+	
+	public string MovieToPlay;
+	
+	/// <summary>
+	/// The path is passed as set in the inspector; playback covers the screen with a black
+	/// background and full controls.
+	/// </summary>
+	public void Show(){
+		string pathToMovieFile = MovieToPlay;
+		Handheld.PlayFullScreenMovie(pathToMovieFile, Color.black, FullScreenMovieControlMode.Full);
+	}
+}

@@ -1,0 +1,66 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Keeps the menu objects hidden and untouchable until the splash has finished the first time.
+/// </summary>
+public class MainMenuActivator : MonoBehaviour {
+
+	public Transform[] ObjectsToAffect;
+	
+	
+	void Awake(){
+		if (!StateController.HasShownSplash){
+			setRenderersEnabled(false);
+			setCollidersEnabled (false);
+			
+			
+			// Static event; this handler is never removed, so it stays subscribed after this
+			// object is destroyed.
+			Splash.SplashCompleteEvent += SplashEvent;
+			
+		}else{
+			setRenderersEnabled(true);
+			setCollidersEnabled (true);
+		}
+	}
+
+
+
+	private void SplashEvent(){
+		StartCoroutine(waitToEnable());
+	}
+
+	private IEnumerator waitToEnable(){
+		setRenderersEnabled(true);
+		// Set here so returning to the menu later skips the splash and enables everything at once
+		// in Awake.
+		StateController.HasShownSplash = true;
+		// Colliders come on half a second after the renderers, so the click that ended the splash
+		// does not also press a menu item.
+		yield return new WaitForSeconds(0.5f);
+		setCollidersEnabled (true);
+	}
+
+	private void setRenderersEnabled(bool enable){
+		foreach (Transform t in ObjectsToAffect){
+			MeshRenderer[] tt = (t.GetComponentsInChildren<MeshRenderer>());
+			if (tt!= null){
+				foreach(Renderer tt2 in tt){
+					tt2.enabled = enable;
+				}
+			}
+		}
+	}
+	
+	private void setCollidersEnabled(bool enable){
+		foreach (Transform t in ObjectsToAffect){
+			Collider[] tt = (t.GetComponentsInChildren<Collider>());
+			if (tt!= null){
+				foreach(Collider tt2 in tt ){
+					tt2.enabled = enable;
+				}
+			}
+		}	
+	}
+}

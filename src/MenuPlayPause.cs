@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class MenuPlayPause : MonoBehaviour {
+	
+	private UIStateToggleBtn MyBtn;
+	
+	private SequencerController sc;
+	
+	// Use this for initialization
+
+	public void Awake(){
+		// Looked up once in Awake; a SequencerController must already be in the scene.
+		sc = FindObjectOfType(typeof(SequencerController)) as SequencerController;
+		// Never unsubscribed, so the handler stays on the static event after this object is gone.
+		StateController.AudioToggleEvent += AudioToggleEvent;
+		MyBtn = GetComponent<UIStateToggleBtn>();
+	}
+	
+	void Start () {
+		
+		
+		bool isOn= StateController.GetMusicOnOff();
+		if (isOn){
+			// State 1 means music on here, the reverse of SoundOnOff.
+			MyBtn.SetState(1);
+		}else {
+			MyBtn.SetState(0);
+		}
+	}
+
+	public void PlayButtonPressed(){
+		
+		sc.PlayButtonPressed();
+		
+	}
+	
+	private void AudioToggleEvent(bool isOn){
+		if (isOn){
+			MyBtn.SetState(1);
+		}else{
+			MyBtn.SetState(0);
+		}
+	}
+}

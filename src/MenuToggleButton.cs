@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class MenuToggleButton : MonoBehaviour {
+	
+	private SequencerController sc;
+	private UIStateToggleBtn MyBtn;
+
+	public void Awake(){
+		MyBtn = GetComponent<UIStateToggleBtn>();
+		sc = FindObjectOfType(typeof(SequencerController)) as SequencerController;
+		// Static event that is never unsubscribed.
+		SequencerController.SequencerSwitchEvent += SequencerController_SequencerSwitchEvent;
+	}
+
+	private void SequencerController_SequencerSwitchEvent (SequencerController.SequencerStateEnum state)
+	{
+		// Only the Transition state shows state 1; every other state shows 0.
+		if (state == SequencerController.SequencerStateEnum.Transition){
+			MyBtn.SetState(1);
+		}else{
+			MyBtn.SetState(0);
+		}
+	}
+
+	public void SwitchButtonPressed(){
+		sc.SwitchButtonPressed();
+	}
+}

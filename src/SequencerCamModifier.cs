@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class SequencerCamModifier : MonoBehaviour
+{
+
+    [HideInInspector]
+    public Bounds CamBounds;
+
+    public Transform DepthTransform;
+
+    public Camera MainCam;
+    public Camera LevelCam;
+
+    private void Awake()
+    {
+        float ratio = (float)Screen.width / (float)Screen.height;
+        modifyCamValue( MainCam, ratio );
+        modifyCamValue( LevelCam, ratio );
+    }
+
+    private void modifyCamValue( Camera cam, float ratio )
+    {
+        // 32 units wide (extents.x 16) at 16:9 gives 16 / 1.78 / 2 = 4.5. CamBounds must hold its
+        // value when Awake runs.
+        cam.orthographicSize = CamBounds.extents.x / ratio / 2;
+    }
+
+}

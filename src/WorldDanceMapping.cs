@@ -1,0 +1,8 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class WorldDanceMapping {
+	public SequencerLevelCluster.ClusterEnum World;
+	public DanceMap[] Dances;
+}
