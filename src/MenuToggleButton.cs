@@ -14,8 +14,8 @@ public class MenuToggleButton : MonoBehaviour {
 
 	private void SequencerController_SequencerSwitchEvent (SequencerController.SequencerStateEnum state)
 	{
-		// Only the Transition state shows state 1; every other state shows 0.
-		if (state == SequencerController.SequencerStateEnum.Transition){
+		// Sequencer mode shows state 1; play mode shows 0.
+		if (state == SequencerController.SequencerStateEnum.SequencerMode){
 			MyBtn.SetState(1);
 		}else{
 			MyBtn.SetState(0);

@@ -275,6 +275,7 @@ public class MonkeyMarco : MonkeyController
         lulu.GetCarried();
         isCarrying = true;
         animController.Lift();
+        StartCoroutine( justStartedCarrying() );
     }
 
     private IEnumerator justStartedCarrying()

@@ -20,10 +20,10 @@ public class Page : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Raises a forward turn only while the reader is Stopped.
+	/// Raises a forward turn only while the reader is MovingForward.
 	/// </summary>
 	public void PageTurnForwardFinished(){
-		if(BookReaderController.State == BookReaderController.ControlState.Stopped)
+		if(BookReaderController.State == BookReaderController.ControlState.MovingForward)
 			Page.PageTurnEvent(BookControls.ReadDirection.Forward);
 			
 	}

@@ -5,10 +5,10 @@ public class TestDummyLevel : MonoBehaviour
 	
 	void OnGUI()
 	{
-		// Test button that returns to the sequencer screen. Despite its label, it does not mark
-		// any level as completed.
+		// Test button that completes the current level and returns to the sequencer screen.
 		if (GUI.Button(new Rect(20, 20, 300, 50), "COMPLETE LEVEL AND RETURN"))
 		{
+			StateController.CompleteLevel(StateController.GetLevelName(), true);
 			StateController.LoadNewScene(GameEnum.LevelEnum.Sequencer);
 		}
 	}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows the camera-tracked content in AR and the fixed content in STATIC, hiding the other.
+/// </summary>
+public class ARScene : MonoBehaviour {
+
+	public GameObject[] ARContent;
+	public GameObject[] StaticContent;
+
+	public void SetState(SwithARStatic.ARState state){
+		bool isAR = state == SwithARStatic.ARState.AR;
+		foreach (GameObject content in ARContent){
+			content.SetActiveRecursively(isAR);
+		}
+		foreach (GameObject content in StaticContent){
+			content.SetActiveRecursively(!isAR);
+		}
+	}
+}
