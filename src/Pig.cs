@@ -242,10 +242,8 @@ public class Pig : MonoBehaviour, IElectrifiable, iAttachable, iZapable
         Trampoline target = null;
         if (trampolines.Length >= 1)
         {
-            // The first trampoline is taken even if occupied; later ones replace it only when both
-            // closer and free.
-            closest = getDist(trampolines[0]);
-            target = trampolines[0];
+            // Only a free trampoline is taken, the closest one.
+            closest = float.MaxValue;
             foreach (var tramp in trampolines)
             {
                 var dist = getDist(tramp);

@@ -17,6 +17,7 @@ public class SequencerPersistentAudio : MonoBehaviour {
     AudioSource[] audioSources;
 
     Dictionary<GameEnum.LevelEnum, AudioSource> sourceDict;
+    SequencerLevelCluster loadedCluster;
     
 	public delegate void SequencerAudioChangeWorldEventHandler(SequencerLevelCluster.ClusterEnum world);
 
@@ -43,6 +44,7 @@ public class SequencerPersistentAudio : MonoBehaviour {
 		// A fresh dictionary per world. Sources past the level count keep their old clips but are
 		// left out of it.
 		sourceDict = new Dictionary<GameEnum.LevelEnum, AudioSource>();
+		loadedCluster = sequencerLevelCluster;
 		
 		SequencerLevel[] levels = sequencerLevelCluster.GetLevels ();
 		for (int i = 0; i < levels.Length; i++) {
@@ -58,10 +60,8 @@ public class SequencerPersistentAudio : MonoBehaviour {
 		
 		bool isSoundOn = StateController.GetMusicOnOff();
 		
-		// The cluster comes from the controller's saved start cluster, not from the one passed to
-		// Initialize.
-		SequencerController seqController = FindObjectOfType(typeof(SequencerController)) as SequencerController;
-		SequencerLevelCluster seqCluster = seqController.GetCurrentCluster();
+		// The cluster is the one passed to Initialize.
+		SequencerLevelCluster seqCluster = loadedCluster;
 
 		foreach (KeyValuePair<GameEnum.LevelEnum, AudioSource> source in sourceDict)
 		{

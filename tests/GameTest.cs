@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -11,16 +13,23 @@ using UnityEngine;
 /// </summary>
 public abstract class GameTest
 {
-    protected GameTest()
+    static readonly List<KeyValuePair<FieldInfo, object>> launchStatics = new List<KeyValuePair<FieldInfo, object>>();
+
+    static GameTest()
     {
-        Host.Reset();
         foreach (Type t in typeof(StateController).Assembly.GetTypes())
         {
             if (t.Name.Contains("<") || t.ContainsGenericParameters) continue;
+            RuntimeHelpers.RunClassConstructor(t.TypeHandle);
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
-            if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+                if (!f.IsLiteral && !f.IsInitOnly) launchStatics.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
         }
+    }
+
+    protected GameTest()
+    {
+        Host.Reset();
+        foreach (KeyValuePair<FieldInfo, object> s in launchStatics) s.Key.SetValue(null, s.Value);
         Launch.Register();
     }
 

@@ -75,7 +75,7 @@ public class Level
 
     void build()
     {
-        Launch.BuildLoadingScreen();
+        if (UnityEngine.Object.FindObjectOfType(typeof(LoadingScreen)) == null) Launch.BuildLoadingScreen();
         World = new GameObject("World");
         Add("Ground", new Vector3(0, -0.5f, 0)).AddComponent<BoxCollider>().size = new Vector3(200, 1, 10);
 

@@ -21,5 +21,11 @@ public class StartTests : GameTest
         Assert.Equal("MainMenu", Application.loadedLevelName);
         Assert.Same(pac, PersistentAudioController.Instance);
         Assert.True(screen == Object.FindObjectOfType(typeof(LoadingScreen)));
+
+        StateController.LoadNewScene(GameEnum.LevelEnum.Book);
+        Assert.True(screen.GameLoadingScreen.active);
+        Host.Frame();
+        Assert.Equal("Book", Application.loadedLevelName);
+        Assert.False(screen.GameLoadingScreen.active);
     }
 }
