@@ -21,15 +21,6 @@ public class HazardTests : GameTest
         return body;
     }
 
-    static Pig MakePig(Level l, Vector3 pos)
-    {
-        GameObject go = l.Add("Pig", pos);
-        go.AddComponent<CapsuleCollider>().center = new Vector3(0, 1, 0);
-        go.AddComponent<AnimController>();
-        Level.Anims(go);
-        return go.AddComponent<Pig>();
-    }
-
     static ParticleSystem Asset(string name)
     {
         GameObject go = new GameObject(name);
@@ -45,7 +36,6 @@ public class HazardTests : GameTest
         return n;
     }
 
-    static bool Plays(Component c, string clip) { return c.GetComponentInChildren<Animation>().IsPlaying(clip); }
     static bool Live(ElectricWire w) { return w.GetComponent<ParticleSystem>().isPlaying; }
 
     static ElectricWire Wire(Level l, Vector3 pos)
@@ -140,22 +130,22 @@ public class HazardTests : GameTest
             wire.LowerPos = -1;
             fuse = Fuse(l, wire);
             fuse.AutomaticOn = fuse.AutomaticOff = false;
-            pig = MakePig(l, new Vector3(5, 0, 0));
+            pig = l.Pig(new Vector3(5, 0, 0));
         });
         Host.Run(0.6f);
         Assert.True(wire.SlideCollider.enabled);
         wire.SendMessage("OnTriggerEnter", level.Lulu.collider);
         fuse.SendMessage("OnTriggerEnter", level.Lulu.collider);
-        Assert.True(Plays(level.Lulu, "faultyButton"));
+        Assert.True(Level.Plays(level.Lulu, "faultyButton"));
 
         fuse.SendMessage("OnTriggerEnter", level.Marco.collider);
-        Assert.True(Plays(level.Marco, "stun"));
+        Assert.True(Level.Plays(level.Marco, "stun"));
         Host.Run(0.38f);
         Assert.False(Live(wire));
         Host.Run(0.04f);
         Assert.True(Live(wire) && fuse.audio.isPlaying && !wire.SlideCollider.enabled);
         wire.SendMessage("OnTriggerEnter", pig.collider);
-        Assert.True(Plays(level.Lulu, "electrocuteOnWire") && Plays(pig, "electrocuteOnWire"));
+        Assert.True(Level.Plays(level.Lulu, "electrocuteOnWire") && Level.Plays(pig, "electrocuteOnWire"));
         float x = level.Marco.transform.position.x;
         Host.SetKey(KeyCode.RightArrow, true);
         Host.Frame();
@@ -166,7 +156,7 @@ public class HazardTests : GameTest
         fuse.SendMessage("OnTriggerEnter", level.Marco.collider);
         Host.Run(0.42f);
         Assert.False(Live(wire) || fuse.audio.isPlaying);
-        Assert.True(wire.SlideCollider.enabled && Plays(pig, "pigStop"));
+        Assert.True(wire.SlideCollider.enabled && Level.Plays(pig, "pigStop"));
         Host.SetKey(KeyCode.RightArrow, true);
         Host.Frame();
         Assert.True(level.Marco.transform.position.x > x);
@@ -262,18 +252,18 @@ public class HazardTests : GameTest
             lift = Lift(l, new Vector3(3, 1.5f, 0), 4);
             call = Call(l, lift);
             l.Lulu.transform.position = new Vector3(3, 2, 0);
-            pig = MakePig(l, new Vector3(4, 2, 0));
+            pig = l.Pig(new Vector3(4, 2, 0));
         });
         Transform deck = lift.transform.parent, world = level.World.transform, lulu = level.Lulu.transform;
         lift.SendMessage("OnTriggerEnter", level.Lulu.collider);
         lift.SendMessage("OnTriggerEnter", pig.collider);
         call.SendMessage("OnTriggerEnter", level.Marco.collider);
-        Assert.True(Plays(level.Marco, "faultyButton"));
+        Assert.True(Level.Plays(level.Marco, "faultyButton"));
         Host.Frame();
         Assert.Equal(1.5f, deck.position.y);
 
         call.SendMessage("OnTriggerEnter", level.Lulu.collider);
-        Assert.True(Plays(level.Lulu, "pushButton"));
+        Assert.True(Level.Plays(level.Lulu, "pushButton"));
         Host.Run(0.5f);
         Assert.True(lulu.parent == deck && pig.transform.parent == deck && deck.position.y > 2.5f);
         Assert.Equal(deck.position.y + 0.5f, lulu.position.y, 3);

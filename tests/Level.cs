@@ -53,6 +53,19 @@ public class Level
         return anim;
     }
 
+    public Pig Pig(Vector3 position, bool searchForTrampoline = false)
+    {
+        GameObject go = Add("Pig", position);
+        go.AddComponent<CapsuleCollider>().center = Vector3.up;
+        go.AddComponent<AnimController>();
+        Anims(go);
+        Pig pig = go.AddComponent<Pig>();
+        pig.InitiallySearchForTrampoline = searchForTrampoline;
+        return pig;
+    }
+
+    public static bool Plays(Component c, string clip) { return c.GetComponentInChildren<Animation>().IsPlaying(clip); }
+
     public T Monkey<T>(string name, Vector3 position) where T : MonkeyController
     {
         GameObject go = Add(name, position);

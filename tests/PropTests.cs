@@ -33,18 +33,6 @@ public class PropTests : GameTest
         return t;
     }
 
-    static Pig PigAt(Level l, float x, bool search = true)
-    {
-        GameObject go = l.Add("Pig", new Vector3(x, 0, 0));
-        go.AddComponent<CapsuleCollider>().center = Vector3.up;
-        go.AddComponent<AnimController>();
-        Level.Anims(go);
-        Pig pig = go.AddComponent<Pig>();
-        pig.InitiallySearchForTrampoline = search;
-        return pig;
-    }
-
-    static bool Plays(Component c, string clip) { return c.GetComponentInChildren<Animation>().IsPlaying(clip); }
 
     [Fact]
     public void Pig_RunsToTrampolineLiesInItFleesWhenZapped_EmptyTrampolineBounces()
@@ -55,7 +43,7 @@ public class PropTests : GameTest
         Level l = Level.Load(extra: x =>
         {
             t = Tramp(x, -6);
-            pig = PigAt(x, -10);
+            pig = x.Pig(new Vector3(-10, 0, 0), true);
             crate = x.Add("Crate", new Vector3(-20, 4, 0));
             crate.AddComponent<BoxCollider>();
             crate.AddComponent<Rigidbody>();
@@ -63,13 +51,13 @@ public class PropTests : GameTest
         });
         Host.Run(0.2f);
         Assert.InRange(pig.transform.position.x, -8f, -7.5f);
-        Assert.True(Plays(pig, "run"));
+        Assert.True(Level.Plays(pig, "run"));
 
         Touch(pig, t);
         Host.Run(0.2f);
         Assert.Equal(t.PigPos.position, pig.transform.position);
         Assert.Same(pig, t.IsOccupied());
-        Assert.True(Plays(pig, "lieDown") && Plays(t, "sqasch"));
+        Assert.True(Level.Plays(pig, "lieDown") && Level.Plays(t, "sqasch"));
         Touch(l.Lulu, t);
         Assert.Equal(0, l.Lulu.velocity.y);
 
@@ -77,7 +65,7 @@ public class PropTests : GameTest
         Touch(l.Marco, pig);
         Host.Run(0.52f);
         Assert.True(t.IsOccupied() == null && !pig.IsInTrampoline());
-        Assert.True(Plays(pig, "electrocute"));
+        Assert.True(Level.Plays(pig, "electrocute"));
         Host.Run(0.3f);
         Assert.Equal(-6, pig.transform.position.x);
         Host.Run(0.3f);
@@ -85,7 +73,7 @@ public class PropTests : GameTest
 
         Touch(l.Lulu, t);
         Assert.Equal(l.Lulu.BounceSpeed, l.Lulu.velocity.y);
-        Assert.True(Plays(l.Lulu, "jump") && Plays(t, "fire"));
+        Assert.True(Level.Plays(l.Lulu, "jump") && Level.Plays(t, "fire"));
         Assert.True(t.audio.isPlaying && t.audio.clip == t.PushSounds[0]);
         crate.rigidbody.velocity = new Vector3(0, -5, 0);
         Touch(crate.transform, t);
@@ -102,8 +90,8 @@ public class PropTests : GameTest
             taken = Tramp(x, 8);
             Tramp(x, 0);
             Tramp(x, 16);
-            first = PigAt(x, 8, false);
-            pig = PigAt(x, 10);
+            first = x.Pig(new Vector3(8, 0, 0));
+            pig = x.Pig(new Vector3(10, 0, 0), true);
             pig.gameObject.active = false;
         });
         Touch(first, taken);
@@ -116,7 +104,7 @@ public class PropTests : GameTest
     public void Pig_ZappedOnTheGroundFleesBackWhenLuluBlocksTheWayAway()
     {
         Pig pig = null;
-        Level l = Level.Load(extra: x => pig = PigAt(x, 0, false));
+        Level l = Level.Load(extra: x => pig = x.Pig(new Vector3(0, 0, 0)));
         Touch(l.Marco, pig);
         Host.Run(1.1f);
         Assert.True(pig.transform.position.x < -0.5f);
@@ -199,7 +187,7 @@ public class PropTests : GameTest
         Touch(l.Marco, crawl);
         Assert.False(l.Lulu.isCrawling);
         Touch(l.Lulu, crawl);
-        Assert.True(l.Lulu.isCrawling && Plays(l.Lulu, "crawl"));
+        Assert.True(l.Lulu.isCrawling && Level.Plays(l.Lulu, "crawl"));
         Assert.Equal(1, l.Lulu.collider.bounds.size.y);
         crawl.SendMessage("OnTriggerExit", l.Lulu.collider);
         Assert.Equal(2, l.Lulu.collider.bounds.size.y);
