@@ -71,11 +71,6 @@ namespace UnityEngine
         [SerializeField] Material[] shared = new Material[0];
         [NonSerialized] bool ownCopies;
 
-        public Material sharedMaterial
-        {
-            get { return shared.Length > 0 ? shared[0] : null; }
-            set { shared = new Material[] { value }; ownCopies = false; }
-        }
         public Material[] materials
         {
             get
@@ -167,7 +162,7 @@ namespace UnityEngine
         public bool IsAlive() { return playing && (loop || Engine.time - startedAt < duration - 1e-6); }
     }
 
-    public enum WrapMode { Default, Once, Loop, ClampForever }
+    public enum WrapMode { Default, Once, Loop }
 
     /// <summary>A clip's events are the host's: it sends the event's method with SendMessage.
     /// There is no curve data: the host gives a clip its length.</summary>
@@ -253,8 +248,8 @@ namespace UnityEngine
                 if (s.wrapMode == WrapMode.Loop) s.time = s.length > 0 ? Mathf.Repeat(s.time, s.length) : 0;
                 else if (s.time >= s.length && s.speed > 0 || s.time <= 0 && s.speed < 0)
                 {
-                    if (s.wrapMode == WrapMode.ClampForever) s.time = Mathf.Clamp(s.time, 0, s.length);
-                    else { s.enabled = false; s.time = 0; }
+                    s.enabled = false;
+                    s.time = 0;
                 }
             }
         }

@@ -547,7 +547,6 @@ namespace UnityEngine
     {
         public static bool GetKey(KeyCode key) { return Engine.keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return Engine.keys.Contains(key) && !Engine.lastKeys.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return !Engine.keys.Contains(key) && Engine.lastKeys.Contains(key); }
         public static bool GetMouseButton(int button) { return button == 0 && Engine.mouseHeld; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && Engine.mouseHeld && !Engine.lastMouseHeld; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && !Engine.mouseHeld && Engine.lastMouseHeld; }

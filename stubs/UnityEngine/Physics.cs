@@ -28,7 +28,6 @@ namespace UnityEngine
                 return Bounds.FromMinMax(lo, hi);
             }
         }
-        public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
     }
 
     public class BoxCollider : Collider
@@ -105,8 +104,6 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
-
     /// <summary>Keeps velocity; AddForce changes it by force / mass over one fixed step.</summary>
     public class Rigidbody : Component
     {
@@ -143,7 +140,6 @@ namespace UnityEngine
         public Collider collider { get; private set; }
         public Vector3 moveDirection { get; private set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     /// <summary>Tests the bounds of enabled colliders, triggers included. A ray or cast that
