@@ -6,7 +6,8 @@ using UnityEngine;
 public static class Launch
 {
     public const string AudioControllerPath = "Prefabs/PersistentAudioController";
-    /// <summary>The main menu's icon strip and its icons, as the last MainMenu build made them.</summary>
+    /// <summary>The main menu's splash, icon strip and icons, as the last MainMenu build made them.</summary>
+    public static Splash MenuSplash;
     public static GameObject IconStrip;
     public static GameObject[] Icons;
 
@@ -79,7 +80,7 @@ public static class Launch
         camera.AddComponent<Camera>().orthographicSize = 10f;
         camera.transform.position = new Vector3(0, 0, -10);
 
-        Splash splash = new GameObject("Splash").AddComponent<Splash>();
+        Splash splash = MenuSplash = new GameObject("Splash").AddComponent<Splash>();
         splash.splash = splash.gameObject.AddComponent<GUITexture>();
         splash.SplashTextures = new Texture2D[] { new Texture2D(1024, 768) };
 

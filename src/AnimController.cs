@@ -64,11 +64,11 @@ public class AnimController : MonoBehaviour
         }
     }
 
-    IEnumerator giveControlAfter(AnimEnum anim)
+    IEnumerator giveControlAfter(AnimEnum anim, AnimEnum next)
     {
         yield return new WaitForSeconds(GetTime(anim));
         giveControlBack();
-        Idle();
+        play(next);
     }
 
     public void Idle() { play(AnimEnum.idle); }
@@ -108,13 +108,15 @@ public class AnimController : MonoBehaviour
     }
 
     /// <summary>
-    /// A shock: control is gone until the clip has played.
+    /// A shock: control is gone until the clip has played; then an owner that ran (a fleeing pig)
+    /// runs on, any other stands idle.
     /// </summary>
     public void Electrocute()
     {
+        AnimEnum next = animSet.IsPlaying(AnimEnum.run.ToString()) ? AnimEnum.run : AnimEnum.idle;
         play(AnimEnum.electrocute);
         takeControl();
-        StartCoroutine(giveControlAfter(AnimEnum.electrocute));
+        StartCoroutine(giveControlAfter(AnimEnum.electrocute, next));
     }
 
     /// <summary>

@@ -110,11 +110,16 @@ public class ElectricWire : MonoBehaviour
             affectables.Remove(exp);
         }
         MonkeyController mon = cldr.gameObject.GetComponent<MonkeyController>();
+        Pig pig = cldr.gameObject.GetComponent<Pig>();
         if (mon != null)
         {
-            // Only monkeys are released on exit; a pig stays in affectableTargets after leaving.
             mon.GetOffWire();
             affectableTargets.Remove(mon);
+        }
+        else if (pig != null)
+        {
+            pig.GetOffWire();
+            affectableTargets.Remove(pig);
         }
     }
 

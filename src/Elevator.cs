@@ -129,9 +129,7 @@ public class Elevator : MonoBehaviour {
                 {
                     Interactable i = hit.collider.gameObject.GetComponentInChildren<Interactable>();
                     MonkeyController mc = hit.collider.gameObject.GetComponentInChildren<MonkeyController>();
-                    // Reads the parent of the hit collider, so a collider with no parent throws
-                    // here.
-                    Pig pig = hit.collider.transform.parent.GetComponentInChildren<Pig>();
+                    Pig pig = hit.collider.gameObject.GetComponentInChildren<Pig>();
                     
                     if (i != null || mc != null || pig != null)
                     {

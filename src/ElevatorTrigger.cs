@@ -23,7 +23,7 @@ public class ElevatorTrigger : MonoBehaviour
 				}
 				else
 				{
-					StartCoroutine(checkIfMonkeyGrounded(lulu));
+					StartCoroutine("checkIfMonkeyGrounded", lulu);
 				}
 			}
 		}
@@ -35,7 +35,7 @@ public class ElevatorTrigger : MonoBehaviour
 			}
 			else
 			{
-				StartCoroutine(checkIfMonkeyGrounded(marco));
+				StartCoroutine("checkIfMonkeyGrounded", marco);
 			}
 		}
 	}
@@ -82,7 +82,6 @@ public class ElevatorTrigger : MonoBehaviour
 	
 	void OnTriggerExit(Collider cldr)
 	{
-		// Stopping by name does not end coroutines started with an IEnumerator, as these are.
 		StopCoroutine ("checkIfMonkeyGrounded");
 		MonkeyLulu lulu = cldr.gameObject.GetComponent<MonkeyLulu> ();
 		if (lulu != null)

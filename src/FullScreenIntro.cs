@@ -27,8 +27,6 @@ public class FullScreenIntro : MonoBehaviour
 
     public void ShowTutorial()
     {
-        // Marked as played before the slides start.
-        StateController.SetHasPlayed( true );
         isRunning = true;
         resize();
         StartCoroutine( SplashInitializer () );
@@ -60,7 +58,8 @@ public class FullScreenIntro : MonoBehaviour
         isRunning = false;
         shouldShowNewSplash = false;
         readyForNewSplash = false;
-        // After the last slide the first level loads.
+        // After the last slide the intro counts as seen and the first level loads.
+        StateController.SetHasPlayed( true );
         StateController.LoadNewScene( GameEnum.LevelEnum.level_s01e01 );
     }
 

@@ -62,7 +62,7 @@ public class FuseBox : MonoBehaviour, iZapable
 			}
 			else
 			{
-				StartCoroutine(checkIfMonkeyGrounded(marco));
+				StartCoroutine("checkIfMonkeyGrounded", marco);
 			}
 		}
 		else if (lulu != null)
@@ -73,7 +73,7 @@ public class FuseBox : MonoBehaviour, iZapable
 			}
 			else
 			{
-				StartCoroutine(checkIfMonkeyGrounded(lulu));
+				StartCoroutine("checkIfMonkeyGrounded", lulu);
 			}
 		}
 	}
@@ -123,7 +123,7 @@ public class FuseBox : MonoBehaviour, iZapable
 		}
 		// With AutomaticOn the box turns itself back on after OnTimer seconds.
 		if (AutomaticOn) {
-			StartCoroutine (waitToTurnOn ());
+			StartCoroutine ("waitToTurnOn");
 		}
 	}
 
@@ -150,7 +150,7 @@ public class FuseBox : MonoBehaviour, iZapable
 		// With both automatic flags set, the box keeps cycling, e.g. OnTimer 2 and OffTimer 3
 		// gives 3 s on, 2 s off.
 		if (AutomaticOff) {
-			StartCoroutine (waitToTurnOff ());
+			StartCoroutine ("waitToTurnOff");
 		}
 		
 	}

@@ -383,7 +383,7 @@ public class KeyHandler : MonoBehaviour
     public void BtnPressedRestart()
     {
         // A restart while paused unpauses first, so time runs for the reset coroutine.
-        if (!acceptInput)
+        if (Time.timeScale == 0)
         {
             BtnPressedPause();
         }

@@ -319,16 +319,20 @@ public class MonkeyController : MonoBehaviour, IElectrifiable, iAttachable
 
     /// <summary>
     /// Every monkey hears every elevator; the one holding this monkey takes it along and lets it
-    /// go when it stops.
+    /// go when it stops. A monkey carried onto it, not in its trigger, is held until the next stop.
     /// </summary>
     internal void Elevator_ElevatorMoveEvent(Elevator elevator)
     {
-        if (elevator.Contains(gameObject))
+        if (!elevator.Contains(gameObject))
         {
-            currentElevator = elevator;
+            if (!transform.IsChildOf(elevator.ElevatorParenter))
+            {
+                return;
+            }
             elevator.CustomAttachMonkey(this);
-            MoveByElevator(true);
         }
+        currentElevator = elevator;
+        MoveByElevator(true);
     }
 
     void Elevator_ElevatorStopEvent(Elevator elevator)

@@ -47,8 +47,6 @@ public class Splash : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (Input.GetMouseButtonDown(0)){
-			// The string form stops nothing here, because Fade was started with an IEnumerator;
-			// the running fade keeps going after the skip.
 			StopCoroutine("Fade");
 			
 			Color c = Color.gray;
@@ -65,7 +63,7 @@ public class Splash : MonoBehaviour {
 	private IEnumerator SplashInitializer(){
 		
 		foreach (Texture2D tx2 in SplashTextures){
-			StartCoroutine(Fade(tx2));
+			StartCoroutine("Fade", tx2);
 			while(!readyForNewSplash){
 				// Waits about one frame between checks of readyForNewSplash.
 				yield return new WaitForSeconds(Time.deltaTime);

@@ -72,8 +72,7 @@ public class StateController : MonoBehaviour {
         // the portions of level state that we care about. So in this
         // case just save game state in it right.
         else {
-            // This branch marks the level completed regardless of the isCompleted argument.
-            serializedObj.IsCompleted = true;
+            serializedObj.IsCompleted = isCompleted;
         }
         // 3. Save everything back to wherever.
         SetStringInPrefs(level.ToString(), GameSerializer.GetSplitStringFromSerializedLevel(serializedObj));
@@ -267,8 +266,7 @@ public class StateController : MonoBehaviour {
     }
 
     internal static void SetHasPlayed(bool hasPlayed) {
-        // Always stores 1; the hasPlayed argument does not affect the value.
-        setIntInPrefs(PlayerPrefsEnum.HasSeenIntro.ToString(), 1);
+        setIntInPrefs(PlayerPrefsEnum.HasSeenIntro.ToString(), hasPlayed ? 1 : 0);
     }
 
     /// <summary>

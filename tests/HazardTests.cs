@@ -80,9 +80,11 @@ public class HazardTests : GameTest
         return lift;
     }
 
+    /// <summary>The lift's call, with Lulu standing at it.</summary>
     static ElevatorTrigger Call(Level l, Elevator lift)
     {
         ElevatorTrigger call = Prop<ElevatorTrigger>(l, "Call", new Vector3(-10, 0, 0), true);
+        l.Lulu.transform.position = call.transform.position;
         call.ConnectedElevator = lift;
         return call;
     }
@@ -122,7 +124,7 @@ public class HazardTests : GameTest
     {
         ElectricWire wire = null;
         FuseBox fuse = null;
-        Pig pig = null;
+        Pig pig = null, gone = null;
         Level level = Level.Load(extra: l =>
         {
             wire = Wire(l, new Vector3(3, 0.5f, 0));
@@ -131,7 +133,12 @@ public class HazardTests : GameTest
             fuse = Fuse(l, wire);
             fuse.AutomaticOn = fuse.AutomaticOff = false;
             pig = l.Pig(new Vector3(5, 0, 0));
+            gone = l.Pig(new Vector3(3, 0, 0));
         });
+        // A pig walks off the unpowered wire.
+        wire.SendMessage("OnTriggerEnter", gone.collider);
+        gone.transform.position = new Vector3(20, 0, 0);
+        wire.SendMessage("OnTriggerExit", gone.collider);
         Host.Run(0.6f);
         Assert.True(wire.SlideCollider.enabled);
         wire.SendMessage("OnTriggerEnter", level.Lulu.collider);
@@ -146,6 +153,7 @@ public class HazardTests : GameTest
         Assert.True(Live(wire) && fuse.audio.isPlaying && !wire.SlideCollider.enabled);
         wire.SendMessage("OnTriggerEnter", pig.collider);
         Assert.True(Level.Plays(level.Lulu, "electrocuteOnWire") && Level.Plays(pig, "electrocuteOnWire"));
+        Assert.False(Level.Plays(gone, "electrocuteOnWire"));
         float x = level.Marco.transform.position.x;
         Host.SetKey(KeyCode.RightArrow, true);
         Host.Frame();
@@ -167,12 +175,13 @@ public class HazardTests : GameTest
     {
         ParticleSystem boom = Asset("Boom");
         ElectricWire wire = null;
+        FuseBox fuse = null;
         Explosives live = null, stored = null, gone = null;
         Interactable brittle = null, loose = null, fixedOne = null;
-        Level.Load(extra: l =>
+        Level level = Level.Load(extra: l =>
         {
             wire = Wire(l, new Vector3(30, 0.5f, 0));
-            FuseBox fuse = Fuse(l, wire);
+            fuse = Fuse(l, wire);
             fuse.IsInitiallyOn = true;
             fuse.OffTimer = 1;
             fuse.OnTimer = 0.5f;
@@ -204,9 +213,15 @@ public class HazardTests : GameTest
         Assert.True(Live(wire));
         Assert.Equal(2, Count("Boom(Clone)"));
         Assert.True(loose.rigidbody.velocity.x < 0);
+        // Marco zaps it off: it comes on OnTimer later and stays on OffTimer, no older timer left.
+        fuse.SendMessage("OnTriggerEnter", level.Marco.collider);
         Host.Run(0.1f);
         Assert.True(stored == null && brittle == null);
         Assert.True(gone != null && fixedOne != null && fixedOne.rigidbody.velocity == Vector3.zero);
+        Host.Run(1f);
+        Assert.True(Live(wire));
+        Host.Run(0.86f);
+        Assert.False(Live(wire));
     }
 
     [Fact]
@@ -242,7 +257,7 @@ public class HazardTests : GameTest
     }
 
     [Fact]
-    public void Elevator_LuluCallsIt_ItCarriesMonkeysAndPigsUpAndBackAndLetsThemGo_MarcoGetsTheFaultyReaction()
+    public void Elevator_LuluCallsIt_ItCarriesMonkeysAndPigsUpAndBackOnEveryTripAndLetsThemGo()
     {
         Elevator lift = null;
         ElevatorTrigger call = null;
@@ -251,41 +266,43 @@ public class HazardTests : GameTest
         {
             lift = Lift(l, new Vector3(3, 1.5f, 0), 4);
             call = Call(l, lift);
-            l.Lulu.transform.position = new Vector3(3, 2, 0);
+            l.Marco.transform.position = new Vector3(3, 2, 0);
             pig = l.Pig(new Vector3(4, 2, 0));
         });
-        Transform deck = lift.transform.parent, world = level.World.transform, lulu = level.Lulu.transform;
-        lift.SendMessage("OnTriggerEnter", level.Lulu.collider);
+        Transform deck = lift.transform.parent, world = level.World.transform, marco = level.Marco.transform;
+        lift.SendMessage("OnTriggerEnter", level.Marco.collider);
         lift.SendMessage("OnTriggerEnter", pig.collider);
-        call.SendMessage("OnTriggerEnter", level.Marco.collider);
-        Assert.True(Level.Plays(level.Marco, "faultyButton"));
         Host.Frame();
         Assert.Equal(1.5f, deck.position.y);
 
         call.SendMessage("OnTriggerEnter", level.Lulu.collider);
         Assert.True(Level.Plays(level.Lulu, "pushButton"));
         Host.Run(0.5f);
-        Assert.True(lulu.parent == deck && pig.transform.parent == deck && deck.position.y > 2.5f);
-        Assert.Equal(deck.position.y + 0.5f, lulu.position.y, 3);
-        Assert.Same(lift, level.Lulu.currentElevator);
+        Assert.True(marco.parent == deck && pig.transform.parent == deck && deck.position.y > 2.5f);
+        Assert.Equal(deck.position.y + 0.5f, marco.position.y, 3);
+        Assert.Same(lift, level.Marco.currentElevator);
         Host.Run(1.2f);
         Assert.Equal(5.5f, deck.position.y, 3);
-        Assert.True(lulu.parent == world && pig.transform.parent == world && level.Lulu.IsGrounded());
-        Assert.True(level.Lulu.currentElevator == null && !lift.Contains(lulu.gameObject) && lift.Contains(pig.gameObject));
-        Assert.Equal(6, lulu.position.y, 3);
+        Assert.True(marco.parent == world && pig.transform.parent == world && level.Marco.IsGrounded());
+        Assert.True(level.Marco.currentElevator == null && lift.Contains(marco.gameObject) && lift.Contains(pig.gameObject));
+        Assert.Equal(6, marco.position.y, 3);
 
-        call.SendMessage("OnTriggerExit", level.Lulu.collider);
-        lift.SendMessage("OnTriggerExit", level.Lulu.collider);
-        lift.SendMessage("OnTriggerEnter", level.Lulu.collider);
-        call.SendMessage("OnTriggerEnter", level.Lulu.collider);
-        Host.Run(1.5f);
-        Assert.Equal(1.5f, deck.position.y, 3);
-        Assert.Equal(2, lulu.position.y, 3);
-        Assert.Equal(2, pig.transform.position.y, 3);
+        // Lulu steps off the call and back for each trip; Marco and the pig stay in the lift.
+        for (int trip = 2; trip <= 3; trip++)
+        {
+            level.Lulu.transform.position = new Vector3(-14, 0, 0);
+            call.SendMessage("OnTriggerExit", level.Lulu.collider);
+            level.Lulu.transform.position = call.transform.position;
+            call.SendMessage("OnTriggerEnter", level.Lulu.collider);
+            Host.Run(1.7f);
+            Assert.Equal(trip == 2 ? 1.5f : 5.5f, deck.position.y, 3);
+            Assert.Equal(deck.position.y + 0.5f, marco.position.y, 3);
+            Assert.Equal(deck.position.y + 0.5f, pig.transform.position.y, 3);
+        }
     }
 
     [Fact]
-    public void ElevatorTrigger_LuluArrivingInTheAirCallsOnceLandedFacingIt()
+    public void ElevatorTrigger_LuluArrivingInTheAirCallsOnceLandedFacingIt_MarcoGetsTheFaultyReactionUnlessHeLeftBeforeLanding()
     {
         Elevator lift = null;
         ElevatorTrigger call = null;
@@ -293,28 +310,47 @@ public class HazardTests : GameTest
         {
             lift = Lift(l, new Vector3(10, 1.5f, 0), 4);
             call = Call(l, lift);
-            l.Lulu.transform.position = new Vector3(-12, 3, 0);
+            l.Lulu.transform.position = new Vector3(-10.8f, 3, 0);
+            l.Marco.transform.position = new Vector3(-8, 0, 0);
         });
         call.SendMessage("OnTriggerEnter", level.Lulu.collider);
         Host.Run(0.4f);
         Assert.Equal(1.5f, lift.transform.position.y);
         Host.Run(0.4f);
         Assert.True(lift.transform.position.y > 1.5f);
+
+        // Marco jumps over the call to the left: in it and out again before he lands.
+        level.Marco.jump();
+        level.Marco.AffectMovement(new Vector3(-5, 0, 0));
+        Host.Run(0.2f);
+        call.SendMessage("OnTriggerEnter", level.Marco.collider);
+        Host.Run(0.4f);
+        call.SendMessage("OnTriggerExit", level.Marco.collider);
+        Host.Run(0.6f);
+        Assert.False(Level.Plays(level.Marco, "faultyButton"));
+        Host.SetKey(KeyCode.RightArrow, true);
+        Host.Run(0.2f);
+        call.SendMessage("OnTriggerEnter", level.Marco.collider);
+        Assert.True(Level.Plays(level.Marco, "faultyButton"));
     }
 
     [Fact]
-    public void Elevator_TurnsBackWhenSomethingIsUnderItOnTheWayDown()
+    public void Elevator_TurnsBackWhenSomethingIsUnderItOnTheWayDown_NotAboveBareGround()
     {
-        Elevator lift = null;
-        ElevatorTrigger call = null;
+        Elevator lift = null, bare = null;
+        ElevatorTrigger call = null, callBare = null;
         Level level = Level.Load(extra: l =>
         {
             lift = Lift(l, new Vector3(10, 5.5f, 0), -4);
             call = Call(l, lift);
             Body<Interactable>(l, new Vector3(10, 0.5f, 0));
+            bare = Lift(l, new Vector3(30, 4.5f, 0), -3.9f);
+            callBare = Call(l, bare);
+            l.Pig(new Vector3(100, 0, 0));
         });
         Transform deck = lift.transform.parent;
         call.SendMessage("OnTriggerEnter", level.Lulu.collider);
+        callBare.SendMessage("OnTriggerEnter", level.Lulu.collider);
         float low = 9;
         for (int i = 0; i < 150; i++)
         {
@@ -323,6 +359,7 @@ public class HazardTests : GameTest
         }
         Assert.InRange(low, 2, 2.2f);
         Assert.Equal(5.5f, deck.position.y, 3);
+        Assert.Equal(0.6f, bare.transform.parent.position.y, 3);
     }
 
     [Fact]

@@ -86,6 +86,9 @@ public class LevelTests : GameTest
             original.AddComponent<SphereCollider>();
         });
         Func<SphereCollider[]> copies = () => (SphereCollider[])UnityEngine.Object.FindObjectsOfType(typeof(SphereCollider));
+        // R before input is on restarts without pausing.
+        Key(KeyCode.R);
+        Assert.True(Time.timeScale == 1 && !level.Background.FadeLayer.enabled);
         Host.Run(0.6f);
         Assert.False(original.active);
         copies()[0].transform.position = new Vector3(9, 9, 0);

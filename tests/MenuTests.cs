@@ -18,19 +18,32 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Splash_FadesInHoldsFadesOutThenShowsMenuAndCollidersLater_NotOnReturn()
+    public void Splash_FadesInHoldsFadesOutEach_AClickEndsOnlyTheCurrent_ThenShowsMenuAndCollidersLater_NotOnReturn()
     {
-        Load("MainMenu");
-        GUITexture tex = ((Splash)Object.FindObjectOfType(typeof(Splash))).splash;
+        Texture2D[] textures = { new Texture2D(1024, 768), new Texture2D(1024, 768), new Texture2D(1024, 768) };
+        Load("MainMenu", () =>
+        {
+            Launch.BuildMainMenu();
+            Splash s = Launch.MenuSplash;
+            s.SplashTextures = textures;
+            s.UpTimeSpeed = s.DownTimeSpeed = 2;
+            s.WaitingTime = 1;
+        });
+        GUITexture tex = Launch.MenuSplash.splash;
         MeshRenderer icon = Launch.Icons[0].GetComponent<MeshRenderer>();
         Collider box = Launch.Icons[0].collider;
         Assert.False(icon.enabled || box.enabled);
-        Host.Run(0.5f);
+        Host.Run(0.25f);
         Assert.InRange(tex.color.a, 0.4f, 0.6f);
-        Host.Run(2f);
+        Host.Run(0.75f);
         Assert.True(tex.color.a >= 1f);
-        Host.Run(2.1f);
+        Click(Vector3.zero);
+        Host.Run(1f);
+        Assert.True(tex.texture == textures[1] && tex.color.a >= 1f);
+        Host.Run(0.75f);
         Assert.InRange(tex.color.a, 0.1f, 0.9f);
+        Host.Run(2f);
+        Assert.Same(textures[2], tex.texture);
         Assert.False(icon.enabled || StateController.HasShownSplash);
 
         Host.Run(0.6f);
@@ -138,6 +151,7 @@ public class MenuTests : GameTest
         Host.Run(2f);
         Assert.True(intro.splash.color.a >= 1f);
         Assert.Same(wide, intro.splash.texture);
+        Assert.False(StateController.GetHasSeenIntro());
 
         Click(Vector3.zero);
         Host.Run(0.6f);

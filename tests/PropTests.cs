@@ -69,7 +69,7 @@ public class PropTests : GameTest
         Host.Run(0.3f);
         Assert.Equal(-6, pig.transform.position.x);
         Host.Run(0.3f);
-        Assert.True(pig.transform.position.x < -9.2f);
+        Assert.True(pig.transform.position.x < -9.2f && Level.Plays(pig, "run"));
 
         Touch(l.Lulu, t);
         Assert.Equal(l.Lulu.BounceSpeed, l.Lulu.velocity.y);

@@ -24,6 +24,8 @@ public class SavedStateTests : GameTest
         SerializedLevel saved = StateController.Load(L.level_s01e02);
         Assert.True(saved.IsCompleted && saved.IsSoundOn);
         Assert.False(StateController.Load(L.level_s01e03).IsCompleted);
+        StateController.CompleteLevel(L.level_s01e02, false);
+        Assert.False(StateController.Load(L.level_s01e02).IsCompleted);
 
         StateController.SaveToPrefs(StateController.PlayerPrefsEnum.InitialCluster, C.LevelCluster3);
         Assert.Equal(C.LevelCluster3, StateController.GetSavedInitialCluster());
@@ -34,6 +36,8 @@ public class SavedStateTests : GameTest
         Assert.False(StateController.GetHasSeenIntro());
         StateController.SetHasPlayed(true);
         Assert.True(StateController.GetHasSeenIntro());
+        StateController.SetHasPlayed(false);
+        Assert.False(StateController.GetHasSeenIntro());
         Assert.True(StateController.IsFirstTimeInAR());
         StateController.HasSeenArTutorial(true);
         Assert.False(StateController.IsFirstTimeInAR());

@@ -234,7 +234,13 @@ namespace UnityEngine
         }
 
         // ---------------------------------------------------------------- coroutines
-        internal static Coroutine StartCoroutine(MonoBehaviour m, IEnumerator routine)
+        internal static Coroutine StartCoroutine(MonoBehaviour m, string name, object arg)
+        {
+            MethodInfo mi = find(m.GetType(), name);
+            return StartCoroutine(m, (IEnumerator)mi.Invoke(m, mi.GetParameters().Length == 0 ? null : new object[] { arg }), name);
+        }
+
+        internal static Coroutine StartCoroutine(MonoBehaviour m, IEnumerator routine, string name = null)
         {
             if (m.IsGone || !m.owner.IsLive)
             {
@@ -243,6 +249,7 @@ namespace UnityEngine
             }
             Coroutine co = new Coroutine();
             co.owner = m;
+            co.name = name;
             co.routines.Push(routine);
             m.coroutines.Add(co);
             coroutines.Add(co);
@@ -279,9 +286,9 @@ namespace UnityEngine
             co.owner.coroutines.Remove(co);
         }
 
-        internal static void StopCoroutines(MonoBehaviour m)
+        internal static void StopCoroutines(MonoBehaviour m, string name = null)
         {
-            foreach (Coroutine co in m.coroutines.ToArray()) finish(co);
+            foreach (Coroutine co in m.coroutines.ToArray()) if (name == null || co.name == name) finish(co);
         }
 
         static void resume(bool fixedStep)

@@ -168,6 +168,7 @@ namespace UnityEngine
         internal int yieldFrame;
         internal double resumeTime;
         internal bool done;
+        internal string name;
     }
 
     public class MonoBehaviour : Behaviour
@@ -176,9 +177,11 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        /// <summary>Stops only what was started by that name; every coroutine here is started
-        /// with an IEnumerator, so this stops nothing, as the scripts' comments say.</summary>
-        public void StopCoroutine(string methodName) { }
+        /// <summary>Starts the method of that name (any access level) as a coroutine that
+        /// StopCoroutine(name) can stop.</summary>
+        public Coroutine StartCoroutine(string methodName, object value = null) { return Engine.StartCoroutine(this, methodName, value); }
+        /// <summary>Stops only what was started by that name, not what was started with an IEnumerator.</summary>
+        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
@@ -195,6 +198,7 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int i) { return children[i]; }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
+        public bool IsChildOf(Transform parent) { return this == parent || parentTransform != null && parentTransform.IsChildOf(parent); }
 
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
         public Vector3 localScale { get { return scale; } set { scale = value; } }
