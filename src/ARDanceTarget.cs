@@ -9,15 +9,16 @@ public class ARDanceTarget : MonoBehaviour {
 	public FaceRenderInfo[] Faces;
 	public Animation AnimSet;
 
-	private int audioCount;
+	internal int audioCount;
 
 	/// <summary>
-	/// Shows each face whose EnabledAtAudioNum holds the count, and hides the others.
+	/// Shows each face whose EnabledAtAudioNum holds the count, and hides the others; a hidden
+	/// dancer shows none.
 	/// </summary>
 	public void ChangeFaceRender(int count){
 		audioCount = count;
 		foreach (FaceRenderInfo info in Faces){
-			info.Face.SetActiveRecursively(System.Array.IndexOf(info.EnabledAtAudioNum, count) >= 0);
+			info.Face.SetActiveRecursively(gameObject.active && System.Array.IndexOf(info.EnabledAtAudioNum, count) >= 0);
 		}
 	}
 

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The AR screen's music panel: each link button gets a level of the current world and switches
-/// that level's loop.
+/// that level's loop. With no world's loops loaded (the Sequencer not yet opened) no button gets a
+/// level, and all are disabled.
 /// </summary>
 public class ARMusicController : MonoBehaviour {
 
@@ -14,6 +15,7 @@ public class ARMusicController : MonoBehaviour {
 		sequencerAudio = PersistentAudioController.Instance.SequencerAudioSource;
 		foreach (SequencerLinkButton button in Buttons){
 			button.SetController(this);
+			button.Button.controlIsEnabled &= sequencerAudio.HasSoundclipsAlreadyLoaded();
 		}
 		sequencerAudio.PopulateButtons(Buttons);
 	}

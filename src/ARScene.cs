@@ -16,5 +16,9 @@ public class ARScene : MonoBehaviour {
 		foreach (GameObject content in StaticContent){
 			content.SetActiveRecursively(!isAR);
 		}
+		// Showing content turns all its faces on: each shown dancer takes back the face for its count.
+		foreach (ARDanceTarget dancer in FindObjectsOfType(typeof(ARDanceTarget))){
+			dancer.ChangeFaceRender(dancer.audioCount);
+		}
 	}
 }

@@ -63,6 +63,19 @@ public class ScreenTests : GameTest
         Btn<SwitchARSeq>("ToAR");
     }
 
+    /// <summary>The AR scene's tracked target "A", static content "S" and the switch between them.</summary>
+    static ARScene ARSwitch()
+    {
+        GameObject target = Obj("A");
+        target.AddComponent<TrackableBehaviour>().mTrackableName = "Marker";
+        target.AddComponent<OverrideTrackableEventHandler>();
+        ARScene ar = Obj("ARScene").AddComponent<ARScene>();
+        ar.ARContent = new[] { target };
+        ar.StaticContent = new[] { Obj("S") };
+        Btn<SwithARStatic>("ARStatic").ARSceneController = ar;
+        return ar;
+    }
+
     [Fact]
     public void AR_MusicPanelSwitchesLoops_DancersFollow()
     {
@@ -70,21 +83,36 @@ public class ScreenTests : GameTest
         StateController.ModifyAndSavePlayState(L.level_s01e01, true);
         SequencerLinkButton[] links = null;
         Animation dance = null;
-        GameObject face = null;
+        List<Renderer> faces = new List<Renderer>();
+        System.Func<string> shown = () => string.Join("", faces.FindAll(r => r.gameObject.active && r.enabled).ConvertAll(r => r.name));
+        TrackableBehaviour tracker = null;
         Host.AddScene("AR", () =>
         {
             links = new[] { Btn<SequencerLinkButton>("Loop1"), Btn<SequencerLinkButton>("Loop2") };
             foreach (SequencerLinkButton b in links) b.Button = b.GetComponent<UIStateToggleBtn>();
             Obj("Music").AddComponent<ARMusicController>().Buttons = links;
-            ARDanceTarget dancer = Obj("Dancer").AddComponent<ARDanceTarget>();
-            dance = dancer.AnimSet = dancer.gameObject.AddComponent<Animation>();
-            foreach (string d in new[] { "idle", "arAnim1_03" }) dance.AddClip(new AnimationClip { length = 1, wrapMode = WrapMode.Loop }, d);
-            dancer.Faces = new[] { new FaceRenderInfo { EnabledAtAudioNum = new[] { 1 }, Face = face = Obj("Face") } };
+            ARScene ar = ARSwitch();
+            tracker = ar.ARContent[0].GetComponent<TrackableBehaviour>();
             DanceController dc = Obj("Dance").AddComponent<DanceController>();
-            dc.DanceTargets = new[] { dancer };
+            dc.DanceTargets = System.Array.ConvertAll(new[] { ar.StaticContent[0], ar.ARContent[0] }, content =>
+            {
+                ARDanceTarget dancer = Obj("Dancer", content).AddComponent<ARDanceTarget>();
+                dance = dancer.AnimSet = dancer.gameObject.AddComponent<Animation>();
+                foreach (string d in new[] { "idle", "arAnim1_03" }) dance.AddClip(new AnimationClip { length = 1, wrapMode = WrapMode.Loop }, d);
+                dancer.Faces = System.Array.ConvertAll(new[] { 0, 1 }, i =>
+                {
+                    GameObject face = Obj(content.name + i, dancer.gameObject);
+                    faces.Add(face.AddComponent<MeshRenderer>());
+                    return new FaceRenderInfo { EnabledAtAudioNum = new[] { i }, Face = face };
+                });
+                return dancer;
+            });
             dc.Worlds = new List<WorldDanceMapping> { new WorldDanceMapping { World = SequencerLevelCluster.ClusterEnum.LevelCluster1,
                 Dances = new[] { new DanceMap { DanceMove = DanceMap.ARDances.arAnim1_03 } } } };
         });
+        Load("AR");
+        Assert.False(links[0].Button.controlIsEnabled || links[1].Button.controlIsEnabled);
+        Assert.True(shown() == "S0" && dance.IsPlaying("idle"));
         Load("Sequencer", Sequencer);
         SwitchARSeq toAR = Find<SwitchARSeq>();
         Assert.Equal(0, toAR.GetComponent<UIStateToggleBtn>().StateNum);
@@ -92,14 +120,24 @@ public class ScreenTests : GameTest
         Host.Frame();
         Assert.Equal(1, links[0].Button.StateNum);
         Assert.False(links[1].Button.controlIsEnabled);
-        Assert.True(face.active && dance.IsPlaying("arAnim1_03"));
+        Assert.True(shown() == "S1" && dance.IsPlaying("arAnim1_03"));
 
         links[0].Toggle();
         Assert.False(StateController.Load(L.level_s01e01).IsSoundOn);
-        Assert.True(!face.active && dance.IsPlaying("idle"));
+        Assert.True(shown() == "S0" && dance.IsPlaying("idle"));
         links[0].Toggle();
         Assert.True(StateController.Load(L.level_s01e01).IsSoundOn);
         Assert.True(dance.IsPlaying("arAnim1_03"));
+
+        SwithARStatic sw = Find<SwithARStatic>();
+        sw.SwitchARSTATIC();
+        tracker.OnTrackerUpdate(TrackableBehaviour.Status.TRACKED);
+        Assert.Equal("A1", shown());
+        links[0].Toggle();
+        links[0].Toggle();
+        Assert.Equal("A1", shown());
+        sw.SwitchARSTATIC();
+        Assert.Equal("S1", shown());
     }
 
     [Fact]
@@ -110,14 +148,9 @@ public class ScreenTests : GameTest
         GUICamElementChoser gui = null;
         Load("AR", () =>
         {
-            target = Obj("Target");
-            target.AddComponent<TrackableBehaviour>().mTrackableName = "Marker";
-            target.AddComponent<OverrideTrackableEventHandler>();
-            content = Obj("Dancer", target).AddComponent<MeshRenderer>();
-            ARScene ar = Obj("ARScene").AddComponent<ARScene>();
-            ar.ARContent = new[] { target };
-            ar.StaticContent = new[] { still = Obj("Static") };
-            Btn<SwithARStatic>("ARStatic").ARSceneController = ar;
+            ARScene ar = ARSwitch();
+            content = Obj("Dancer", target = ar.ARContent[0]).AddComponent<MeshRenderer>();
+            still = ar.StaticContent[0];
             UIPanelManager panels = Obj("Panels").AddComponent<UIPanelManager>();
             Obj("MusicPanel", panels.gameObject).AddComponent<UIPanel>();
             Obj("PanelBtn").AddComponent<ARMusicPanelToggle>().MyPanelManager = panels;
