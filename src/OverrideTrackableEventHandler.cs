@@ -41,7 +41,7 @@ public class OverrideTrackableEventHandler : MonoBehaviour, ITrackableEventHandl
 
     void OnTrackingFound()
     {
-        Renderer[] rendererComponents = GetComponentsInChildren<Renderer>();
+        Renderer[] rendererComponents = GetComponentsInChildren<Renderer>(true);
 
         // Enable rendering:
         foreach (Renderer component in rendererComponents)
@@ -55,7 +55,7 @@ public class OverrideTrackableEventHandler : MonoBehaviour, ITrackableEventHandl
 
     void OnTrackingLost()
     {
-        Renderer[] rendererComponents = GetComponentsInChildren<Renderer>();
+        Renderer[] rendererComponents = GetComponentsInChildren<Renderer>(true);
 
         // Disable rendering:
         foreach (Renderer component in rendererComponents)

@@ -134,6 +134,13 @@ public class ScreenTests : GameTest
         tracker.OnTrackerUpdate(TrackableBehaviour.Status.TRACKED);
         Assert.Equal("A1", shown());
         links[0].Toggle();
+        Assert.Equal("A0", shown());
+        links[0].Toggle();
+        Assert.Equal("A1", shown());
+        tracker.OnTrackerUpdate(TrackableBehaviour.Status.NOT_FOUND);
+        links[0].Toggle();
+        Assert.Equal("", shown());
+        tracker.OnTrackerUpdate(TrackableBehaviour.Status.TRACKED);
         links[0].Toggle();
         Assert.Equal("A1", shown());
         sw.SwitchARSTATIC();

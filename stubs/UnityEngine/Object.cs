@@ -91,20 +91,20 @@ namespace UnityEngine
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-        internal IEnumerable<Component> inChildren(Type type)
+        internal IEnumerable<Component> inChildren(Type type, bool includeInactive = false)
         {
-            if (activeSelf)
+            if (activeSelf || includeInactive)
                 foreach (Component c in components.ToArray())
                     if (type.IsInstanceOfType(c) && !c.destroyed) yield return c;
             foreach (Transform child in transform.Children())
-                foreach (Component c in child.gameObject.inChildren(type)) yield return c;
+                foreach (Component c in child.gameObject.inChildren(type, includeInactive)) yield return c;
         }
         public T GetComponentInChildren<T>()
         {
             foreach (Component c in inChildren(typeof(T))) return (T)(object)c;
             return default(T);
         }
-        public T[] GetComponentsInChildren<T>() { return new List<Component>(inChildren(typeof(T))).ConvertAll(c => (T)(object)c).ToArray(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return new List<Component>(inChildren(typeof(T), includeInactive)).ConvertAll(c => (T)(object)c).ToArray(); }
 
         public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, false); }
         public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value, true); }
@@ -130,7 +130,7 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 
         public Rigidbody rigidbody { get { return owner.rigidbody; } }
