@@ -63,7 +63,9 @@ public class BananaLeaf : MonoBehaviour {
 	{
 		LeafCollider.enabled = false;
 		myState = LeafState.down;
-		StartCoroutine (goUp ());
+		// Restarts the wait that goDown began, so the leaf goes up once.
+		StopCoroutine ("goUp");
+		StartCoroutine ("goUp");
 		
 	}
 
@@ -93,7 +95,7 @@ public class BananaLeaf : MonoBehaviour {
 		leafIsHeldBack = true;
 		myState = LeafState.moving;
 		animController.LeafDown ();
-		StartCoroutine (goUp ());
+		StartCoroutine ("goUp");
 	}
 	
 	/// <summary>

@@ -39,18 +39,18 @@ public class Bird : MonoBehaviour {
         if (ml != null)
         {
             luluToCheck = ml;
-            StartCoroutine(CheckIfLuluIsStationary());
+            StartCoroutine("CheckIfLuluIsStationary");
         }
     }
 
     private void OnTriggerExit(Collider cldr)
     {
-        // Stops every coroutine on the bird, including any running sound wait and level-complete
-        // coroutines, not just the stationary check.
-        StopAllCoroutines();
         MonkeyLulu ml = cldr.gameObject.GetComponent<MonkeyLulu>();
         if (ml != null)
         {
+            // Only Lulu leaving stops the stationary check; the sound and level-complete
+            // coroutines run on.
+            StopCoroutine("CheckIfLuluIsStationary");
             luluToCheck = null;
         }
     }

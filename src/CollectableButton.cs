@@ -9,6 +9,7 @@ public class CollectableButton : MonoBehaviour {
     public SequencerFilterChoice.AudioFilterEnum Button;
     private Animation animset;
     public ParticleSystem Particles;
+    private bool isCollected;
 
 	void Awake () {
         if (StateController.GetPurchaseState(Button))
@@ -25,7 +26,7 @@ public class CollectableButton : MonoBehaviour {
     private void OnTriggerEnter(Collider cldr)
     {
         MonkeyLulu ml = cldr.gameObject.GetComponent<MonkeyLulu>();
-        if (ml != null)
+        if (ml != null && !isCollected)
         {
             collect();
         }
@@ -34,8 +35,9 @@ public class CollectableButton : MonoBehaviour {
     private void collect()
     {
         Collider c = GetComponent<Collider>();
-        // Removing the collider first keeps a second trigger from collecting the button twice
-        // while the animation plays.
+        // The collider goes at the frame's end; the flag keeps a second trigger before then from
+        // collecting the button twice.
+        isCollected = true;
         Destroy(c);
         Debug.Log("Collect " + Button); 
         Instantiate(Particles, transform.position, Quaternion.identity);

@@ -91,8 +91,9 @@ public class EZScreenPlacementPercentage : EZScreenPlacement {
         switch( relativeTo.horizontal )
         {
             case HORIZONTAL_ALIGN.CenterHorizontal:
-                // screenPos receives pixel offsets here; ScreenPosPercent is left unchanged.
+                // Placement reads the percentage for this alignment, so the pixel offset is kept as one.
                 screenPos.x = locPos.x - renderCamera.pixelWidth / 2;
+                ScreenPosPercent.x = screenPos.x * 100 / renderCamera.pixelWidth;
                 break;
             case HORIZONTAL_ALIGN.Left:
                 screenPos.x = locPos.x;
@@ -105,6 +106,7 @@ public class EZScreenPlacementPercentage : EZScreenPlacement {
                 {
                     Vector3 sp = renderCamera.WorldToScreenPoint( relativeObject.transform.position );
                     screenPos.x = locPos.x - sp.x;
+                    ScreenPosPercent.x = screenPos.x * 100 / renderCamera.pixelWidth;
                 }
                 // Without a relative object, and for alignments not listed, the previous screenPos
                 // component is kept.

@@ -52,6 +52,12 @@ public class ElectricWire : MonoBehaviour
             if (!IsGrounded && !SlideCollider.enabled && !isOn)
             {
                 SlideCollider.enabled = true;
+                // A re-enabled collider has lost its ignore pairs, so they are set again.
+                MonkeyMarco marco = FindObjectOfType(typeof(MonkeyMarco)) as MonkeyMarco;
+                foreach (Collider sliderCollider in marco.GetComponentsInChildren<Collider>())
+                {
+                    Physics.IgnoreCollision(SlideCollider, sliderCollider);
+                }
             }
         }
         else

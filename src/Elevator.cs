@@ -58,8 +58,8 @@ public class Elevator : MonoBehaviour {
                 detach();
             }
             // The translate is applied to the grandparent's transform, while distance is measured
-            // on the parent.
-            if (!collisionEmminent())
+            // on the parent. A stopped elevator checks nothing more.
+            else if (!collisionEmminent())
             {
                 Vector3 movement = ((movementTarget - transform.parent.position).normalized) * Time.fixedDeltaTime * speed;
                 transform.parent.parent.rigidbody.transform.Translate(movement);

@@ -119,7 +119,10 @@ public class FuseBox : MonoBehaviour, iZapable
 		turnOffSound ();
 		foreach (ElectricWire w in Wires) 
 		{
-			w.TurnOff();
+			if (w != null)
+			{
+				w.TurnOff();
+			}
 		}
 		// With AutomaticOn the box turns itself back on after OnTimer seconds.
 		if (AutomaticOn) {

@@ -35,9 +35,6 @@ public class GameCam : MonoBehaviour
     void Awake()
     {
         myCam = GetComponent<Camera>();
-        // Subscribed in Awake and removed in OnDisable, so a disable and re-enable cycle leaves
-        // the camera without the player change event.
-        KeyHandler.PlayerChangeEvent += KeyHandler_PlayerChangeEvent;
         marco = FindObjectOfType(typeof(MonkeyMarco)) as MonkeyMarco;
         lulu = FindObjectOfType(typeof(MonkeyLulu)) as MonkeyLulu;
         myCam.fov = BirdFOV;
@@ -54,6 +51,12 @@ public class GameCam : MonoBehaviour
 
     public float BirdFOV;
     public float FixedZPos;
+
+    void OnEnable()
+    {
+        // Subscribed in OnEnable and removed in OnDisable, so a re-enabled camera follows again.
+        KeyHandler.PlayerChangeEvent += KeyHandler_PlayerChangeEvent;
+    }
 
     void OnDisable()
     {
@@ -120,7 +123,7 @@ public class GameCam : MonoBehaviour
                 }
 
                 //Rotate camera on linear x axis
-                if (myCam.transform.localScale.x < GameCamRotationX - 0.01f)
+                if (myCam.transform.localEulerAngles.x < GameCamRotationX - 0.01f)
                 {
                     myCam.transform.localEulerAngles = Vector3.Lerp(myCam.transform.localEulerAngles, new Vector3(GameCamRotationX, 0f, 0f), Time.deltaTime * CameraMoveSpeed);
                 }

@@ -47,9 +47,10 @@ public class KeyHandler : MonoBehaviour
         {
             movingRight = false;
             movingLeft = true;
-            // Each PRESS or DRAG frame can start another coroutine; every one moves the monkey per
-            // frame until the flag clears, so several can run together.
-            StartCoroutine(moveLeftRoutine());
+            // Each PRESS or DRAG frame starts the move again by name after stopping the one
+            // before, so one coroutine moves the monkey until the flag clears.
+            StopCoroutine("moveLeftRoutine");
+            StartCoroutine("moveLeftRoutine");
         }
         else if (ptr.evt == POINTER_INFO.INPUT_EVENT.MOVE_OFF ||
             ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE ||
@@ -70,14 +71,16 @@ public class KeyHandler : MonoBehaviour
                 movingRight = true;
                 movingLeft = false;
 
-                StartCoroutine(moveRightRoutine());
+                StopCoroutine("moveRightRoutine");
+                StartCoroutine("moveRightRoutine");
             }
             else if (ptr.hitInfo.collider == Left.collider && ptr.active)
             {
                 movingRight = false;
                 movingLeft = true;
 
-                StartCoroutine(moveLeftRoutine());
+                StopCoroutine("moveLeftRoutine");
+                StartCoroutine("moveLeftRoutine");
             }
         }
     }
@@ -93,7 +96,8 @@ public class KeyHandler : MonoBehaviour
         {
             movingLeft = false;
             movingRight = true;
-            StartCoroutine(moveRightRoutine());
+            StopCoroutine("moveRightRoutine");
+            StartCoroutine("moveRightRoutine");
         }
         else if (ptr.evt == POINTER_INFO.INPUT_EVENT.MOVE_OFF ||
             ptr.evt == POINTER_INFO.INPUT_EVENT.RELEASE ||
@@ -109,14 +113,16 @@ public class KeyHandler : MonoBehaviour
                 movingLeft = true;
                 movingRight = false;
 
-                StartCoroutine(moveLeftRoutine());
+                StopCoroutine("moveLeftRoutine");
+                StartCoroutine("moveLeftRoutine");
             }
             else if (ptr.hitInfo.collider == Right.collider && ptr.active)
             {
                 movingLeft = false;
                 movingRight = true;
 
-                StartCoroutine(moveRightRoutine());
+                StopCoroutine("moveRightRoutine");
+                StartCoroutine("moveRightRoutine");
             }
         }
         else
@@ -182,6 +188,11 @@ public class KeyHandler : MonoBehaviour
 
         // Input stays off for TimeToInitPlay seconds; then the first PlayerChangeEvent is sent.
         StartCoroutine(waitToChoosePlayer());
+    }
+
+    void OnDestroy()
+    {
+        MonkeyController.MonkeyControlEvent -= MonkeyController_MonkeyControlEvent;
     }
 
 
@@ -308,8 +319,8 @@ public class KeyHandler : MonoBehaviour
             BtnPressedRight();
         }
 
-        // GetKey, not GetKeyDown, so R restarts on every frame while held.
-        if (Input.GetKey(KeyCode.R))
+        // GetKeyDown, so a held R restarts once.
+        if (Input.GetKeyDown(KeyCode.R))
         {
             BtnPressedRestart();
         }
@@ -403,7 +414,7 @@ public class KeyHandler : MonoBehaviour
     IEnumerator BeginRestart()
     {
         Marco.MomentarilyDisplace();
-        Marco.MomentarilyDisplace();
+        Lulu.MomentarilyDisplace();
 
         //DELEGATE WAIT
         yield return new WaitForSeconds(Time.deltaTime);

@@ -11,9 +11,13 @@ public class MenuPlayPause : MonoBehaviour {
 	public void Awake(){
 		// Looked up once in Awake; a SequencerController must already be in the scene.
 		sc = FindObjectOfType(typeof(SequencerController)) as SequencerController;
-		// Never unsubscribed, so the handler stays on the static event after this object is gone.
+		// Unsubscribed when the button is destroyed.
 		StateController.AudioToggleEvent += AudioToggleEvent;
 		MyBtn = GetComponent<UIStateToggleBtn>();
+	}
+
+	void OnDestroy(){
+		StateController.AudioToggleEvent -= AudioToggleEvent;
 	}
 	
 	void Start () {

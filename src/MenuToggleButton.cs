@@ -8,8 +8,12 @@ public class MenuToggleButton : MonoBehaviour {
 	public void Awake(){
 		MyBtn = GetComponent<UIStateToggleBtn>();
 		sc = FindObjectOfType(typeof(SequencerController)) as SequencerController;
-		// Static event that is never unsubscribed.
+		// Static event, unsubscribed when the button is destroyed.
 		SequencerController.SequencerSwitchEvent += SequencerController_SequencerSwitchEvent;
+	}
+
+	void OnDestroy(){
+		SequencerController.SequencerSwitchEvent -= SequencerController_SequencerSwitchEvent;
 	}
 
 	private void SequencerController_SequencerSwitchEvent (SequencerController.SequencerStateEnum state)

@@ -107,9 +107,10 @@ public class MultiControlEvent : MonoBehaviour {
 		stop();
 	}
 
-	private void FixedUpdate(){
+	private void Update(){
 	
-		// Touch is read only with exactly one finger; mouse events call the same steps.
+		// Touch is read once a frame, as its phases last a frame, and only with exactly one
+		// finger; mouse events call the same steps.
 		if ( Input.touchCount == 1 )
 		{
 			if( Input.touches[0].phase == TouchPhase.Began )

@@ -113,6 +113,12 @@ public class Pig : MonoBehaviour, IElectrifiable, iAttachable, iZapable
             leaveTrampoline();
         }
         flee(zapperPos);
+        if (shouldLeave)
+        {
+            // flee cast again after the colliders stood up; the direction from the lying cast is kept.
+            moveDirection = fleeDirection;
+            setOrientationAndPlayAnim();
+        }
 
         StartCoroutine(ElectrifyAndHold(shouldLeave, fleeDirection, zapperPos));
     }

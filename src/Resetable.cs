@@ -11,16 +11,20 @@ public class Resetable : MonoBehaviour
 
     private void Awake()
     {
-        KeyHandler.ResetLevelEvent += new KeyHandler.ResetLevelHandler(KeyHandler_ResetLevelEvent);
         // The template stays inactive so only the copy takes part in play.
         Original.SetActiveRecursively( false );
         instantiateCopy();
     }
 
+    private void OnEnable()
+    {
+        KeyHandler.ResetLevelEvent += new KeyHandler.ResetLevelHandler(KeyHandler_ResetLevelEvent);
+    }
+
     private void OnDisable()
     {
         // Delegate equality compares target and method, so this new delegate removes the one added
-        // in Awake.
+        // in OnEnable.
         KeyHandler.ResetLevelEvent -= new KeyHandler.ResetLevelHandler(KeyHandler_ResetLevelEvent);
     }
 

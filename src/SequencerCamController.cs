@@ -32,8 +32,9 @@ public class SequencerCamController : MonoBehaviour {
 		camTranslateArgs.Add("position", new Vector3(0, 0, 0));
 		camTranslateArgs.Add("time", AnimTime);
 		camTranslateArgs.Add("transition", EaseType.ToString());
-		// iTween calls this method by name on the moved object when the tween ends.
+		// iTween calls this method by name on this object when the tween ends.
 		camTranslateArgs.Add("oncomplete", "translationComplete");
+		camTranslateArgs.Add("oncompletetarget", gameObject);
     }
 
     public void translationComplete()

@@ -20,9 +20,9 @@ public class SequencerCamModifier : MonoBehaviour
 
     private void modifyCamValue( Camera cam, float ratio )
     {
-        // 32 units wide (extents.x 16) at 16:9 gives 16 / 1.78 / 2 = 4.5. CamBounds must hold its
-        // value when Awake runs.
-        cam.orthographicSize = CamBounds.extents.x / ratio / 2;
+        // The size is half the visible height, so 32 units wide (extents.x 16) at 16:9 gives
+        // 16 / 1.78 = 9. CamBounds must hold its value when Awake runs.
+        cam.orthographicSize = CamBounds.extents.x / ratio;
     }
 
 }

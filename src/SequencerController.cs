@@ -167,8 +167,8 @@ public class SequencerController : MonoBehaviour {
 
 	private void activateNewPanel(SequencerLevelCluster.ClusterEnum cluster, bool shouldFade){
 		
-		// Subscribes on every call. The handler removes itself once, so calls that do not end in
-		// UICompletionEvent can stack subscriptions.
+		// Removed first, so calls that do not end in UICompletionEvent leave one subscription.
+		PersistentAudioController.UICompletionEvent -= this.PersistentAudioController_UICompletionEvent;
 		PersistentAudioController.UICompletionEvent += this.PersistentAudioController_UICompletionEvent;
 		
 		// The purchase panel has no levels, so no audio is changed for it.

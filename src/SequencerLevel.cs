@@ -41,6 +41,10 @@ public class SequencerLevel : MonoBehaviour {
 		SequencerController.SequencerSwitchEvent += this.SequencerController_SequencerSwitchEvent;
 	}
 
+	void OnDestroy() {
+		SequencerController.SequencerSwitchEvent -= this.SequencerController_SequencerSwitchEvent;
+	}
+
 	void Start() {
 		// Decided in Start, so that every parent has already loaded its completion state in Awake.
 		isUnlocked = decideLockState();

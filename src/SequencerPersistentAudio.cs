@@ -41,8 +41,8 @@ public class SequencerPersistentAudio : MonoBehaviour {
     }
 
     internal void Initialize(SequencerLevelCluster sequencerLevelCluster) {
-		// A fresh dictionary per world. Sources past the level count keep their old clips but are
-		// left out of it.
+		// A fresh dictionary per world. Sources past the level count keep their old clips, are
+		// stopped and are left out of it.
 		sourceDict = new Dictionary<GameEnum.LevelEnum, AudioSource>();
 		loadedCluster = sequencerLevelCluster;
 		
@@ -53,6 +53,9 @@ public class SequencerPersistentAudio : MonoBehaviour {
 			
 			// Throws if two levels in a cluster share a level enum.
 			sourceDict.Add(levels[i].MyLevel, audioSources[i]);
+		}
+		for (int i = levels.Length; i < NumAudioSources; i++) {
+			audioSources[i].Stop();
 		}
     }
 
@@ -149,8 +152,8 @@ public class SequencerPersistentAudio : MonoBehaviour {
 	public SequencerLevelCluster.ClusterEnum GetCurrentWorld() {
         if (sourceDict != null)
         {
-            // Detects the world from the first episode it holds. Only three worlds are known, and
-            // any other throws.
+            // Detects the world from the first episode it holds; any other world, as the fourth, is
+            // the loaded cluster's.
             if (sourceDict.ContainsKey(GameEnum.LevelEnum.level_s01e01))
             {
                 return SequencerLevelCluster.ClusterEnum.LevelCluster1;
@@ -165,7 +168,7 @@ public class SequencerPersistentAudio : MonoBehaviour {
             {
                 return SequencerLevelCluster.ClusterEnum.LevelCluster3;
             }
-            throw new System.Exception("THIS WORLD DOES NOT EXIST...FIX IT");
+            return loadedCluster.MyCluster;
         }
         else
         {
@@ -207,7 +210,8 @@ public class SequencerPersistentAudio : MonoBehaviour {
 
 	internal bool GetPlayState(GameEnum.LevelEnum levelEnum) {
 		if(sourceDict != null){
-			return sourceDict[levelEnum].volume == 0 ? false : true;
+			// A level of another world has no loop here, so it is not playing.
+			return sourceDict.ContainsKey(levelEnum) && sourceDict[levelEnum].volume != 0;
 		}else{
 			// Returns true before any world has loaded, so StartCurrentLevelSound then does
 			// nothing.

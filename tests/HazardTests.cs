@@ -182,6 +182,7 @@ public class HazardTests : GameTest
         {
             wire = Wire(l, new Vector3(30, 0.5f, 0));
             fuse = Fuse(l, wire);
+            fuse.Wires.Insert(0, null);
             fuse.IsInitiallyOn = true;
             fuse.OffTimer = 1;
             fuse.OnTimer = 0.5f;

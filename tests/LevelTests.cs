@@ -126,12 +126,19 @@ public class LevelTests : GameTest
     [Fact]
     public void LevelComplete_LuluStillInTheBirdsTriggerCatchesIt_GoToNextCompletesAndLoadsTheNext()
     {
+        // The sequencer last held a world without this level.
+        PersistentAudioController.Instance.SequencerAudioSource.Initialize(new GameObject("OtherWorld").AddComponent<SequencerLevelCluster>());
         Level level = Level.Load();
         Host.Run(0.6f);
         Key(KeyCode.Space);
         Host.SetKey(KeyCode.RightArrow, true);
         Host.Run(3);
         level.Bird.SendMessage("OnTriggerEnter", level.Lulu.collider);
+        // Marco passes through the bird's trigger.
+        level.Marco.transform.position = new Vector3(20, 0, 0);
+        level.Bird.SendMessage("OnTriggerEnter", level.Marco.collider);
+        level.Marco.transform.position = new Vector3(25, 0, 0);
+        level.Bird.SendMessage("OnTriggerExit", level.Marco.collider);
         Host.Run(0.3f);
         Assert.True(level.Keys != null);
         Host.SetKey(KeyCode.RightArrow, false);

@@ -44,6 +44,8 @@ public class PropTests : GameTest
         {
             t = Tramp(x, -6);
             pig = x.Pig(new Vector3(-10, 0, 0), true);
+            // A ledge above the way away, clear of a pig lying in the trampoline.
+            x.Add("Ledge", new Vector3(-9, 4.7f, 0)).AddComponent<BoxCollider>().size = new Vector3(1, 0.6f, 1);
             crate = x.Add("Crate", new Vector3(-20, 4, 0));
             crate.AddComponent<BoxCollider>();
             crate.AddComponent<Rigidbody>();

@@ -98,5 +98,11 @@ public class SavedStateTests : GameTest
         Assert.True(StateController.GetPurchaseState(F.Echo));
         StateController.SaveToPrefs(StateController.PlayerPrefsEnum.InitialCluster, C.LevelCluster2);
         Assert.True(StateController.GetPurchaseState(F.LowPass));
+
+        SequencerLevelCluster world4 = new GameObject("World4").AddComponent<SequencerLevelCluster>();
+        world4.MyCluster = C.LevelCluster4;
+        audio.Initialize(world4);
+        StateController.SaveWorldRelativeFilterInPrefs(F.LowPass, 2);
+        Assert.Equal(2, StateController.LoadWorldRelativeFilterFromPrefs(C.LevelCluster4, F.LowPass));
     }
 }

@@ -394,6 +394,10 @@ public class ScreenTests : GameTest
         });
         Assert.Equal(new Vector3(20f / 6, 2.5f), centre.transform.position);
         Assert.Equal(new Vector3(0, -2.5f), relative.transform.position);
+        centre.WorldToScreenPos(new Vector3(1, 1));
+        relative.WorldToScreenPos(new Vector3(-1, 2));
+        Assert.Equal(new Vector3(1, 1), centre.transform.position);
+        Assert.Equal(new Vector3(-1, 2), relative.transform.position);
         Rect inset = Find<GUITexture>().pixelInset;
         Assert.Equal(new[] { 320f, 0, 384, 768 }, new[] { inset.x, inset.y, inset.width, inset.height });
 

@@ -48,7 +48,7 @@ public class SequencerTests : GameTest
 
     /// <summary>The Sequencer scene: world panels of four chained levels under the panel manager,
     /// the purchase panel with its shop item, the buttons, the sequencer camera (controller, audio,
-    /// listener filter, panel animation, camera mover), the level camera and the loading screen.</summary>
+    /// listener filter, panel animation), the camera mover, the level camera and the loading screen.</summary>
     void Open()
     {
         Load("Sequencer", () =>
@@ -85,7 +85,7 @@ public class SequencerTests : GameTest
             Seq.BtnPressFailed = AudioClip.Create("No", 4410, 1, 44100, false);
             LevelCam = Make<Camera>("LevelCam");
             LevelCam.transform.position = new Vector3(0, -30, -10);
-            SequencerCamController mover = cam.AddComponent<SequencerCamController>();
+            SequencerCamController mover = Make<SequencerCamController>("CamMover");
             mover.sequencerCam = Cam;
             mover.levelCam = LevelCam;
             mover.TranslateFactor = new Vector3(0, -30, 0);
@@ -283,8 +283,8 @@ public class SequencerTests : GameTest
     public void Cameras_MoveCamTweensBothCamerasAndBackTheModifierSizesThemAndSceneBackLoadsMainTest()
     {
         Open();
-        Assert.Equal(6f, Cam.orthographicSize, 3);
-        Assert.Equal(6f, LevelCam.orthographicSize, 3);
+        Assert.Equal(12f, Cam.orthographicSize, 3);
+        Assert.Equal(12f, LevelCam.orthographicSize, 3);
         Action.MoveCam();
         Host.Run(0.5f);
         Action.MoveCam();

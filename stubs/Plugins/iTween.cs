@@ -1,5 +1,6 @@
 // Stand-in for the iTween plug-in (not the plug-in): MoveTo and RotateTo move the object evenly over
-// the given time (the ease type is not applied), then send "oncomplete" to it. Called members only.
+// the given time (the ease type is not applied), then send "oncomplete" to it, or to
+// "oncompletetarget" when given. Called members only.
 using System.Collections;
 using UnityEngine;
 
@@ -11,10 +12,11 @@ public class iTween : MonoBehaviour
     float duration, elapsed;
     bool rotating;
     string onComplete;
+    GameObject onCompleteTarget;
 
     public static void MoveTo(GameObject target, Hashtable args)
     {
-        start(target, (Vector3)args["position"], (float)args["time"], false, args["oncomplete"] as string);
+        start(target, (Vector3)args["position"], (float)args["time"], false, args["oncomplete"] as string).onCompleteTarget = args["oncompletetarget"] as GameObject;
     }
 
     public static void RotateTo(GameObject target, Vector3 rotation, float time)
@@ -22,7 +24,7 @@ public class iTween : MonoBehaviour
         start(target, rotation, time, true, null);
     }
 
-    static void start(GameObject target, Vector3 to, float time, bool rotating, string onComplete)
+    static iTween start(GameObject target, Vector3 to, float time, bool rotating, string onComplete)
     {
         iTween tween = target.AddComponent<iTween>();
         tween.rotating = rotating;
@@ -30,6 +32,7 @@ public class iTween : MonoBehaviour
         tween.to = to;
         tween.duration = time;
         tween.onComplete = onComplete;
+        return tween;
     }
 
     void Update()
@@ -40,6 +43,6 @@ public class iTween : MonoBehaviour
         else transform.position = Vector3.Lerp(from, to, k);
         if (k < 1) return;
         Destroy(this);
-        if (onComplete != null) gameObject.SendMessage(onComplete);
+        if (onComplete != null) (onCompleteTarget != null ? onCompleteTarget : gameObject).SendMessage(onComplete);
     }
 }
