@@ -110,14 +110,12 @@ public class Pig : MonoBehaviour, IElectrifiable, iAttachable, iZapable
         {
             shouldLeave = true;
             fleeDirection = getMoveDirection(zapperPos);
-            leaveTrampoline();
         }
         flee(zapperPos);
+        // Left only after flee, so its cast too runs while the collider is still lying down.
         if (shouldLeave)
         {
-            // flee cast again after the colliders stood up; the direction from the lying cast is kept.
-            moveDirection = fleeDirection;
-            setOrientationAndPlayAnim();
+            leaveTrampoline();
         }
 
         StartCoroutine(ElectrifyAndHold(shouldLeave, fleeDirection, zapperPos));
