@@ -35,10 +35,10 @@ public class ElectricWire : MonoBehaviour
         if (!IsGrounded)
         {
             MonkeyMarco marco = FindObjectOfType(typeof(MonkeyMarco)) as MonkeyMarco;
-            foreach (Collider sliderCollider in marco.GetComponentsInChildren<Collider>())
+            foreach (Collider marcoCollider in marco.GetComponentsInChildren<Collider>())
             {
                 // Marco never collides with the slide collider, so only Lulu can ride the wire.
-                Physics.IgnoreCollision(SlideCollider, sliderCollider);
+                Physics.IgnoreCollision(SlideCollider, marcoCollider);
             }
         }
     }
@@ -54,9 +54,9 @@ public class ElectricWire : MonoBehaviour
                 SlideCollider.enabled = true;
                 // A re-enabled collider has lost its ignore pairs, so they are set again.
                 MonkeyMarco marco = FindObjectOfType(typeof(MonkeyMarco)) as MonkeyMarco;
-                foreach (Collider sliderCollider in marco.GetComponentsInChildren<Collider>())
+                foreach (Collider marcoCollider in marco.GetComponentsInChildren<Collider>())
                 {
-                    Physics.IgnoreCollision(SlideCollider, sliderCollider);
+                    Physics.IgnoreCollision(SlideCollider, marcoCollider);
                 }
             }
         }
@@ -163,9 +163,9 @@ public class ElectricWire : MonoBehaviour
             SlideCollider.enabled = true;
             // The ignore pairs are set again each time the collider is re-enabled.
             MonkeyMarco marco = FindObjectOfType(typeof(MonkeyMarco)) as MonkeyMarco;
-            foreach (Collider sliderCollider in marco.GetComponentsInChildren<Collider>())
+            foreach (Collider marcoCollider in marco.GetComponentsInChildren<Collider>())
             {
-                Physics.IgnoreCollision(SlideCollider, sliderCollider);
+                Physics.IgnoreCollision(SlideCollider, marcoCollider);
             }
         }
         if (affectableTargets.Count >= 1)

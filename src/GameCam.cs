@@ -162,10 +162,10 @@ public class GameCam : MonoBehaviour
     /// </summary>
     private Vector3 getFocusBetweenChars()
     {
-        Vector3 birdPos = target.transform.position;
+        Vector3 targetPos = target.transform.position;
         Vector3 unScaledTargetPos = (target == marco.gameObject) ? marco.GetCamFocusObj().transform.position : lulu.GetCamFocusObj().transform.position;
-        Vector3 birdPosWithOffset = unScaledTargetPos - birdPos;
-        Vector3 pos = birdPos;
+        Vector3 birdPosWithOffset = unScaledTargetPos - targetPos;
+        Vector3 pos = targetPos;
         pos.z = myCam.transform.position.z;
         return pos;
     }
@@ -184,9 +184,9 @@ public class GameCam : MonoBehaviour
         // The lerp factor is deltaTime / (zoomTime/3). With zoomTime 1 and 60 fps, each frame
         // covers about 5% of the remaining distance.
         gameOverZoomTime = zoomTime / 3;
-        Vector3 version = new Vector3(2, 0, 0);
+        Vector3 offset = new Vector3(2, 0, 0);
         // Aims 2 units to the left of the bird.
-        gameOverZoomPos = bird.transform.position - version;
+        gameOverZoomPos = bird.transform.position - offset;
         gameOver = true;
     }
 }

@@ -44,10 +44,10 @@ public class MainMenuActivator : MonoBehaviour {
 
 	private void setRenderersEnabled(bool enable){
 		foreach (Transform t in ObjectsToAffect){
-			MeshRenderer[] tt = (t.GetComponentsInChildren<MeshRenderer>());
-			if (tt!= null){
-				foreach(Renderer tt2 in tt){
-					tt2.enabled = enable;
+			MeshRenderer[] renderers = t.GetComponentsInChildren<MeshRenderer>();
+			if (renderers!= null){
+				foreach(Renderer rend in renderers){
+					rend.enabled = enable;
 				}
 			}
 		}
@@ -55,10 +55,10 @@ public class MainMenuActivator : MonoBehaviour {
 	
 	private void setCollidersEnabled(bool enable){
 		foreach (Transform t in ObjectsToAffect){
-			Collider[] tt = (t.GetComponentsInChildren<Collider>());
-			if (tt!= null){
-				foreach(Collider tt2 in tt ){
-					tt2.enabled = enable;
+			Collider[] colliders = t.GetComponentsInChildren<Collider>();
+			if (colliders!= null){
+				foreach(Collider cldr in colliders ){
+					cldr.enabled = enable;
 				}
 			}
 		}	

@@ -211,7 +211,7 @@ public class SequencerController : MonoBehaviour {
     internal SequencerLevelCluster GetCurrentCluster() {
         // Uses the saved start cluster, not currentCluster. The two agree except while the
         // purchase panel is shown.
-        SequencerLevelCluster.ClusterEnum savedIntCluster = StateController.GetSavedInitialCluster();
-        return getCluster(savedIntCluster);
+        SequencerLevelCluster.ClusterEnum savedCluster = StateController.GetSavedInitialCluster();
+        return getCluster(savedCluster);
     }
 }

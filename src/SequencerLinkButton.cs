@@ -17,8 +17,8 @@ public class SequencerLinkButton : MonoBehaviour {
 
     private void setState() {
         SerializedLevel sl = StateController.Load(levelEnum);
-        bool isLocked = sl.IsCompleted;
-        if(!isLocked) {
+        bool isCompleted = sl.IsCompleted;
+        if(!isCompleted) {
             Button.controlIsEnabled = false;
         }
         else {

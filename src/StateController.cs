@@ -273,14 +273,14 @@ public class StateController : MonoBehaviour {
     /// Tutorial flags are per scene, keyed "TutShown" plus the current level name.
     /// </summary>
     internal static bool TutorialHasBeenSeen() {
-        var val = ("TutShown" + GetLevelName().ToString());
-        bool hasShownTut = getIntFromPrefs(val) == 1 ? true : false;
+        var key = ("TutShown" + GetLevelName().ToString());
+        bool hasShownTut = getIntFromPrefs(key) == 1 ? true : false;
         return hasShownTut;
     }
 
     internal static void SetTutorialSeen(bool value) {
-        var str = ("TutShown" + GetLevelName().ToString());
-        setIntInPrefs(str, value ? 1 : 0);
+        var key = ("TutShown" + GetLevelName().ToString());
+        setIntInPrefs(key, value ? 1 : 0);
     }
 
     internal static int LoadWorldRelativeFilterFromPrefs(SequencerLevelCluster.ClusterEnum newWorld, SequencerFilterChoice.AudioFilterEnum myFilterType) {
