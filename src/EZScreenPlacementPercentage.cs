@@ -29,7 +29,7 @@ public class EZScreenPlacementPercentage : EZScreenPlacement {
         {
             case HORIZONTAL_ALIGN.Right:
                 // Right-aligned offsets count back from the right edge, so negative x moves left.
-                offsetScreenPos.x = (float)screenSize.x + offsetScreenPos.x;
+                offsetScreenPos.x = screenSize.x + offsetScreenPos.x;
                 break;
             case HORIZONTAL_ALIGN.CenterHorizontal:
                 // x comes from the percentage, not screenPos: 1024 px wide at 10 gives 512 + 102.4
@@ -55,11 +55,11 @@ public class EZScreenPlacementPercentage : EZScreenPlacement {
         switch( relativeTo.vertical )
         {
             case VERTICAL_ALIGN.Top:
-                offsetScreenPos.y = (float)screenSize.y + offsetScreenPos.y;
+                offsetScreenPos.y = screenSize.y + offsetScreenPos.y;
                 break;
             case VERTICAL_ALIGN.CenterVertical:
                 // Vertical offsets stay in pixels; only x uses the percentage.
-                offsetScreenPos.y = (float)screenSize.y * 0.5f + offsetScreenPos.y;
+                offsetScreenPos.y = screenSize.y * 0.5f + offsetScreenPos.y;
                 break;
             case VERTICAL_ALIGN.RelativePercent:
                 if( relativeObject != null )

@@ -46,7 +46,7 @@ public class MonkeyMarco : MonkeyController
             {
                 
                 // Pushing needs Marco focused and grounded, and Lulu neither carried nor climbing.
-                if( isFocused && !lulu.IsCarried() && !lulu.isCurrentlyClimbing() && ((int)collisions & (int)CollisionFlags.Below) != 0 )
+                if( isFocused && !lulu.IsCarried() && !lulu.isCurrentlyClimbing() && (collisions & CollisionFlags.Below) != 0 )
                 {
                     animController.Push();
                     isPushing = true;
@@ -97,7 +97,7 @@ public class MonkeyMarco : MonkeyController
                     // Cancels every running coroutine on Marco, including slides and pending zaps,
                     // before the push.
                     StopAllCoroutines();                    
-                    if( ( (int)collisions & (int)CollisionFlags.Below ) != 0)                    
+                    if( ( collisions & CollisionFlags.Below ) != 0)                    
                     {
                         animController.Push();
                         int dir = transform.position.x < lulu.transform.position.x ? 1 : -1;
@@ -123,7 +123,7 @@ public class MonkeyMarco : MonkeyController
             {
                 // On a trampoline the pig is zapped only while it is above Marco's feet and Marco
                 // is grounded.
-                if( pig.GetCurrentTrampoline().GetPigPos().y > GetLowerSpherePos().y && ((int)collisions & (int)CollisionFlags.Below) != 0 )
+                if( pig.GetCurrentTrampoline().GetPigPos().y > GetLowerSpherePos().y && (collisions & CollisionFlags.Below) != 0 )
                 {
                     animController.Stun();
                     StartCoroutine( waitToZapPig( pig, StunGunPos.position ) );
@@ -131,7 +131,7 @@ public class MonkeyMarco : MonkeyController
                 
             }
            
-            else if( ( (int)collisions & (int)CollisionFlags.Below ) != 0 )
+            else if( ( collisions & CollisionFlags.Below ) != 0 )
             {
                 // Off the trampoline, a grounded Marco zaps a pig within 2 units vertically.
                 if( Mathf.Abs((pig.transform.position.y - transform.position.y )) < 2 )

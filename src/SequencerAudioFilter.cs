@@ -88,8 +88,7 @@ public class SequencerAudioFilter : MonoBehaviour {
     {
         // Linear spread from min at step 1 to max at step filterSteps. Example with min 0, max 1
         // and 5 steps: step 3 gives 0 + 2 * 0.25 = 0.5. Step 0 gives a value below min.
-        float val = min + ((float)(currentStep - 1) * ((max - min) / ((float)filterSteps - 1)));
-        return val;
+        return min + ((currentStep - 1) * ((max - min) / (filterSteps - 1)));
     }
 
 	internal SequencerFilterChoice.AudioFilterEnum GetFilterType() {

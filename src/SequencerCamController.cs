@@ -64,12 +64,11 @@ public class SequencerCamController : MonoBehaviour {
 	
 	private Vector3 getTargetPos(Camera cam){
 		// From MusicPos the cameras move by +TranslateFactor, from DancePos by -TranslateFactor.
-		return cam.transform.position + (TranslateFactor * (((int)initialPos == 0) ? 1 : -1));
+		return cam.transform.position + (TranslateFactor * ((initialPos == CamPosition.MusicPos) ? 1 : -1));
 	}
 	
 	
 	private CamPosition togglePos(CamPosition initialPos) {
-	    int newValue = ((int)initialPos == 0) ? 1 : 0;
-        return (CamPosition)newValue;
+        return (initialPos == CamPosition.MusicPos) ? CamPosition.DancePos : CamPosition.MusicPos;
     }
 }

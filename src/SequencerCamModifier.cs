@@ -13,7 +13,7 @@ public class SequencerCamModifier : MonoBehaviour
 
     private void Awake()
     {
-        float ratio = (float)Screen.width / (float)Screen.height;
+        float ratio = (float)Screen.width / Screen.height;
         modifyCamValue( MainCam, ratio );
         modifyCamValue( LevelCam, ratio );
     }
