@@ -21,7 +21,7 @@ public class Bird : MonoBehaviour {
         myAudioSource = GetComponent<AudioSource>();
         animController = GetComponent<AnimController>();
         animSet = gameObject.GetComponentInChildren<Animation>();
-        animController.setAnimSet(animSet); ;
+        animController.setAnimSet(animSet);
     }
 
 	public void Start () {

@@ -119,7 +119,7 @@ public class Elevator : MonoBehaviour {
             // Casts a capsule the width of the trigger box times the parent's scale, 1 unit
             // downward. Anything movable beneath reverses the elevator through Switch.
             float dist = myTriggerBox.extents.x * transform.parent.localScale.x;
-            Vector3 pt1 = transform.parent.position + (Vector3.left * dist); ;
+            Vector3 pt1 = transform.parent.position + (Vector3.left * dist);
             Vector3 pt2 = pt1 + (Vector3.right * dist * 2);
             Vector3 dir = Vector3.down;
             RaycastHit[] hits = Physics.CapsuleCastAll(pt1, pt2, 0.1f, dir, 1f);

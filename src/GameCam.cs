@@ -163,8 +163,6 @@ public class GameCam : MonoBehaviour
     private Vector3 getFocusBetweenChars()
     {
         Vector3 targetPos = target.transform.position;
-        Vector3 unScaledTargetPos = (target == marco.gameObject) ? marco.GetCamFocusObj().transform.position : lulu.GetCamFocusObj().transform.position;
-        Vector3 birdPosWithOffset = unScaledTargetPos - targetPos;
         Vector3 pos = targetPos;
         pos.z = myCam.transform.position.z;
         return pos;

@@ -96,7 +96,6 @@ public class Interactable: MonoBehaviour, iAttachable
     /// </summary>
     private bool isAtRightAngle(float angle)
     {
-        float absAngle = Mathf.Abs(angle);
         if (ninetyDegreeTester(angle, 0) || ninetyDegreeTester(angle, 90) || ninetyDegreeTester(angle, 180) || ninetyDegreeTester(angle, 270) || ninetyDegreeTester(angle, 360))
         {
             return true;

@@ -9,7 +9,6 @@ public class LinkToVideo : MonoBehaviour {
 	/// background and full controls.
 	/// </summary>
 	public void Show(){
-		string pathToMovieFile = MovieToPlay;
-		Handheld.PlayFullScreenMovie(pathToMovieFile, Color.black, FullScreenMovieControlMode.Full);
+		Handheld.PlayFullScreenMovie(MovieToPlay, Color.black, FullScreenMovieControlMode.Full);
 	}
 }

@@ -274,8 +274,7 @@ public class StateController : MonoBehaviour {
     /// </summary>
     internal static bool TutorialHasBeenSeen() {
         var key = ("TutShown" + GetLevelName().ToString());
-        bool hasShownTut = getIntFromPrefs(key) == 1 ? true : false;
-        return hasShownTut;
+        return getIntFromPrefs(key) == 1 ? true : false;
     }
 
     internal static void SetTutorialSeen(bool value) {
@@ -286,8 +285,7 @@ public class StateController : MonoBehaviour {
     internal static int LoadWorldRelativeFilterFromPrefs(SequencerLevelCluster.ClusterEnum newWorld, SequencerFilterChoice.AudioFilterEnum myFilterType) {
         // Key format is cluster and filter joined by an underscore, e.g. "LevelCluster1_LowPass".
         var keyString = newWorld.ToString() + "_" + myFilterType.ToString();
-        int intFromPrefs = getIntFromPrefs(keyString);
-        return intFromPrefs;
+        return getIntFromPrefs(keyString);
     }
 
     public static void SaveWorldRelativeFilterInPrefs(SequencerLevelCluster.ClusterEnum newWorld, SequencerFilterChoice.AudioFilterEnum myFilterType, int newInt) {

@@ -62,8 +62,7 @@ public class ZRenderController : MonoBehaviour {
     int getZ() {
         // Scales by 100 and rounds, e.g. z 0.25 gives 25, so small float drift does not count as a
         // change.
-        var localZPos = Mathf.RoundToInt (myTransform.localPosition.z * 100);
-        return localZPos;
+        return Mathf.RoundToInt (myTransform.localPosition.z * 100);
     }
     void setActive(Renderer renderer, bool shouldRender) {
        renderer.enabled = shouldRender;
