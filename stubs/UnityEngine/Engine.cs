@@ -1,6 +1,6 @@
 // Engine stand-in (not the engine): runs the scripts' messages and coroutines in the engine's
 // order, loads the scenes and resources the host registered, and keeps time and input. Host is
-// the engine's side of it, for the start and the tests (see stubs/README.md).
+// the engine's side of it, for the start and the tests (see README.md).
 using System;
 using System.Collections;
 using System.Collections.Generic;
