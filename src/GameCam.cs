@@ -162,8 +162,7 @@ public class GameCam : MonoBehaviour
     /// </summary>
     private Vector3 getFocusBetweenChars()
     {
-        Vector3 targetPos = target.transform.position;
-        Vector3 pos = targetPos;
+        Vector3 pos = target.transform.position;
         pos.z = myCam.transform.position.z;
         return pos;
     }
